@@ -1,0 +1,23 @@
+namespace TalriZo.Audio.CustomCapture.Internals.Waiter
+{
+    using System;
+    using System.Threading;
+
+    internal class SignalWaiter : Waiter
+    {
+        private readonly int _waitTimeoutInMs;
+        private readonly EventWaitHandle _handle;
+
+        public SignalWaiter(EventWaitHandle handle, long actualDuration)
+        {
+            _handle = handle ?? throw new ArgumentNullException("handle");
+            // Timeout is three buffer lengths in ms; a 10 ms buffer gives 30 ms.
+            _waitTimeoutInMs = (int)(actualDuration * 3 / 10000);
+        }
+
+        public override bool Wait()
+        {
+            return _handle.WaitOne(_waitTimeoutInMs, false);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Reactive;
+using System.Reactive.Linq;
+using TalriZo.Common;
+using TalriZo.Rx;
+
+namespace TalriZo.Errors
+{
+    public class ExceptionDispatcher
+    {
+        private readonly ErrorStore _store;
+        private readonly IRemoteConfig<ErrorDescriptionMatcherCollection> _remoteConfig;
+        private readonly ISchedulers _schedulers;
+
+        public ExceptionDispatcher(ErrorStore store, IRemoteConfig<ErrorDescriptionMatcherCollection> remoteConfig,
+            ISchedulers schedulers)
+        {
+            _store = store ?? throw new ArgumentNullException(nameof(store));
+            _remoteConfig = remoteConfig ?? throw new ArgumentNullException(nameof(remoteConfig));
+            _schedulers = schedulers ?? throw new ArgumentNullException(nameof(schedulers));
+        }
+
+        public void Dispatch(Exception exception)
+        {
+            if (exception == null) throw new ArgumentNullException(nameof(exception));
+
+            // Matching is done against the current remote configuration, and the time stamp is
+            // taken when the configuration arrives rather than when Dispatch is called.
+            _remoteConfig.Get()
+                .Select(matcher => CreateError(matcher, new TimedException(exception, DateTime.UtcNow)))
+                .Do(_store.AddNewError)
+                .SubscribeOn(_schedulers.Io())
+                .Catch<object, Exception>(_ => Observable.Empty<object>())
+                .Subscribe();
+        }
+
+        private static Error CreateError(ErrorDescriptionMatcherCollection collection, TimedException timedException)
+        {
+            var description = collection.FindDescription(timedException.Exception);
+            if (description != null)
+            {
+                return new Error(description, timedException.Exception, timedException.OccurrenceTimeUtc);
+            }
+
+            return Error.FromRawException(timedException.Exception, timedException.OccurrenceTimeUtc);
+        }
+    }
+}
