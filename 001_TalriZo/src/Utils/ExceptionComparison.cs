@@ -7,7 +7,7 @@ namespace TalriZo.Utils
         /// <summary>
         /// Equivalent when type and message match; inner exceptions and stack traces are ignored.
         /// </summary>
-        public static bool AreEquivalent(Exception a, Exception b) =>
+        public static bool AreEquivalent(this Exception a, Exception b) =>
             a.GetType() == b.GetType() && string.Equals(a.Message, b.Message);
 
         public static int GetHashCode(Exception ex)

@@ -5,7 +5,7 @@ namespace TalriZo.Utils
 {
     public static class Files
     {
-        public static bool ArePathEqual(string fileName1, string fileName2)
+        public static bool ArePathEqual(this string fileName1, string fileName2)
         {
             if (string.IsNullOrWhiteSpace(fileName1))
             {
@@ -25,7 +25,7 @@ namespace TalriZo.Utils
         /// <summary>
         /// Relative paths fail here because an absolute URI is required.
         /// </summary>
-        public static bool IsValidAbsolutePath(string fileName) => Uri.TryCreate(fileName, UriKind.Absolute, out _);
+        public static bool IsValidAbsolutePath(this string fileName) => Uri.TryCreate(fileName, UriKind.Absolute, out _);
 
         private static string NormalizePath(string path)
         {

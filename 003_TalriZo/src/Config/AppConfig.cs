@@ -1,3 +1,5 @@
+using System.Net;
+
 namespace TalriZo.Config
 {
     /// <summary>
@@ -5,8 +7,12 @@ namespace TalriZo.Config
     /// </summary>
     public class AppConfig : IAppConfig
     {
-        public AppConfig(int mainPort, int broadcastPort)
+        /// <summary>
+        /// The discovery datagrams go to the broadcast address unless another is given.
+        /// </summary>
+        public AppConfig(int mainPort, int broadcastPort, IPAddress broadcastAddress = null)
         {
+            BroadcastAddress = broadcastAddress ?? IPAddress.Broadcast;
             BroadcastPort = broadcastPort;
             MainPort = mainPort;
         }
@@ -14,5 +20,7 @@ namespace TalriZo.Config
         public int MainPort { get; }
 
         public int BroadcastPort { get; }
+
+        public IPAddress BroadcastAddress { get; }
     }
 }

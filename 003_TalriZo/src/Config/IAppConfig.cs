@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Sockets;
 
 namespace TalriZo.Config
@@ -10,5 +11,10 @@ namespace TalriZo.Config
         int MainPort { get; }
         
         int BroadcastPort { get; }
+
+        /// <summary>
+        /// Where the discovery datagrams go.
+        /// </summary>
+        IPAddress BroadcastAddress { get; }
     }
 }

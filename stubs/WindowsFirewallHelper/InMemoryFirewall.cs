@@ -1,0 +1,42 @@
+// In-memory stand-in for the Windows Firewall service that WindowsFirewallHelper drives.
+using System;
+using System.Collections.Generic;
+using WindowsFirewallHelper.FirewallRules;
+
+namespace WindowsFirewallHelper
+{
+    /// <summary>
+    /// A firewall that keeps its rules in this process only.
+    /// </summary>
+    public class InMemoryFirewall : IFirewall
+    {
+        private readonly FirewallProfile _activeProfile;
+
+        public InMemoryFirewall(FirewallProfiles activeProfile = FirewallProfiles.Private)
+        {
+            _activeProfile = new FirewallProfile(activeProfile);
+        }
+
+        public ICollection<IFirewallRule> Rules { get; } = new FirewallRuleCollection();
+
+        public IFirewallProfile GetActiveProfile()
+        {
+            return _activeProfile;
+        }
+
+        public IFirewallRule CreateApplicationRule(FirewallProfiles profiles, string name, FirewallAction action,
+            string filename, FirewallProtocol protocol)
+        {
+            if (string.IsNullOrWhiteSpace(filename))
+            {
+                throw new ArgumentException("Value cannot be null or whitespace.", nameof(filename));
+            }
+
+            return new FirewallWASRule(name, action, FirewallDirection.Inbound, profiles)
+            {
+                ApplicationName = filename,
+                Protocol = protocol ?? throw new ArgumentNullException(nameof(protocol)),
+            };
+        }
+    }
+}
