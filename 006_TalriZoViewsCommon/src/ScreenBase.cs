@@ -4,6 +4,8 @@ namespace TalriZo.Views.Common
     using System.Collections.Generic;
     using System.Linq;
     using System.Reactive.Disposables;
+    using System.Threading;
+    using System.Threading.Tasks;
 
     using TalriZo.Rx;
 
@@ -20,23 +22,20 @@ namespace TalriZo.Views.Common
         /// Initialization results live until the screen closes. GetChildren is called anew here and
         /// in OnActivate.
         /// </summary>
-        protected override void OnInitialize()
+        protected virtual void OnInitialize()
         {
-            base.OnInitialize();
             foreach (var child in GetChildren()) child.OnChildInitialize().AddTo(this.CloseDisposables);
         }
 
-        protected override void OnActivate()
+        protected virtual void OnActivate()
         {
-            base.OnActivate();
             // Activation results are recreated on every activation and disposed on every
             // deactivation.
             foreach (var child in GetChildren()) child.OnChildActivation().AddTo(this.ActivationDisposables);
         }
 
-        protected override void OnDeactivate(bool close)
+        protected virtual void OnDeactivate(bool close)
         {
-            base.OnDeactivate(close);
             // CompositeDisposable.Clear disposes the removed items. Activation resources end on
             // every deactivation, and close resources end only when close is true.
             this.ActivationDisposables.Clear();
@@ -45,6 +44,26 @@ namespace TalriZo.Views.Common
             {
                 this.CloseDisposables.Clear();
             }
+        }
+
+        // Core 5's Screen has only async hooks; these drive the synchronous ones above, after the
+        // base Screen's own work.
+        protected override async Task OnInitializedAsync(CancellationToken cancellationToken)
+        {
+            await base.OnInitializedAsync(cancellationToken);
+            OnInitialize();
+        }
+
+        protected override async Task OnActivatedAsync(CancellationToken cancellationToken)
+        {
+            await base.OnActivatedAsync(cancellationToken);
+            OnActivate();
+        }
+
+        protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
+        {
+            await base.OnDeactivateAsync(close, cancellationToken);
+            OnDeactivate(close);
         }
 
         protected ICollection<IDisposable> ActivationDisposables { get; } = new CompositeDisposable();

@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Common.Cards
+{
+    public partial class HorizontalCardItemView
+    {
+        public HorizontalCardItemView()
+        {
+            InitializeComponent();
+        }
+    }
+}

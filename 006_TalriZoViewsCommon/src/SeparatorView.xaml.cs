@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Common
+{
+    public partial class SeparatorView
+    {
+        public SeparatorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Common
+{
+    public partial class SimpleDialogView
+    {
+        public SimpleDialogView()
+        {
+            InitializeComponent();
+        }
+    }
+}

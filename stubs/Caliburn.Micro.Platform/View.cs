@@ -1,0 +1,80 @@
+// Stand-in for the View.Model attached property of Caliburn.Micro's WPF platform package (not
+// served here): it composes a child view model's view into a content host and activates nothing.
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Caliburn.Micro
+{
+    public static class View
+    {
+        /// <summary>
+        /// Set on a ContentControl, ContentPresenter or Decorator (such as Border): the view located
+        /// for the model becomes its content, with the model as DataContext. Null clears it.
+        /// </summary>
+        public static readonly DependencyProperty ModelProperty = DependencyProperty.RegisterAttached(
+            "Model",
+            typeof(object),
+            typeof(View),
+            new PropertyMetadata(null, OnModelChanged));
+
+        public static object GetModel(DependencyObject d)
+        {
+            if (d == null)
+            {
+                throw new ArgumentNullException(nameof(d));
+            }
+
+            return d.GetValue(ModelProperty);
+        }
+
+        public static void SetModel(DependencyObject d, object value)
+        {
+            if (d == null)
+            {
+                throw new ArgumentNullException(nameof(d));
+            }
+
+            d.SetValue(ModelProperty, value);
+        }
+
+        private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (DesignerProperties.GetIsInDesignMode(d))
+            {
+                return;
+            }
+
+            UIElement view = null;
+            if (e.NewValue != null)
+            {
+                view = ViewLocator.LocateForModel(e.NewValue, d, null);
+                if (view is FrameworkElement element)
+                {
+                    element.DataContext = e.NewValue;
+                }
+            }
+
+            SetContent(d, view);
+        }
+
+        private static void SetContent(DependencyObject host, UIElement view)
+        {
+            switch (host)
+            {
+                case ContentControl contentControl:
+                    contentControl.Content = view;
+                    break;
+                case ContentPresenter contentPresenter:
+                    contentPresenter.Content = view;
+                    break;
+                case Decorator decorator:
+                    decorator.Child = view;
+                    break;
+                default:
+                    throw new NotSupportedException($"View.Model cannot set the content of a {host.GetType().Name}.");
+            }
+        }
+    }
+}

@@ -1,0 +1,191 @@
+// Stand-in for WindowManager of Caliburn.Micro's WPF platform package (not served here),
+// with the 3.x synchronous CreateWindow; the view model lifecycle goes through Core 5's async API.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Caliburn.Micro
+{
+    public class WindowManager : IWindowManager
+    {
+        public virtual void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        {
+            CreateWindow(rootModel, false, context, settings).Show();
+        }
+
+        /// <summary>
+        /// Builds the window for the view model without showing it. The view model is activated
+        /// right away, so a window that stays hidden (a start in the tray) still runs it, and it is
+        /// deactivated and closed when the window closes.
+        /// </summary>
+        protected virtual Window CreateWindow(object rootModel, bool isDialog, object context, IDictionary<string, object> settings)
+        {
+            if (rootModel == null)
+            {
+                throw new ArgumentNullException(nameof(rootModel));
+            }
+
+            var view = ViewLocator.LocateForModel(rootModel, null, context);
+            var window = view as Window ?? WrapInWindow(view);
+
+            if (view is FrameworkElement element)
+            {
+                element.DataContext = rootModel;
+            }
+
+            window.DataContext = rootModel;
+            (rootModel as IViewAware)?.AttachView(view, context);
+
+            BindTitle(window, rootModel);
+            ApplySettings(window, settings);
+
+            var application = Application.Current;
+            if (isDialog)
+            {
+                window.Owner = InferOwner(window);
+                window.WindowStartupLocation = window.Owner != null
+                    ? WindowStartupLocation.CenterOwner
+                    : WindowStartupLocation.CenterScreen;
+            }
+            else if (application != null && application.MainWindow == null)
+            {
+                application.MainWindow = window;
+            }
+
+            AttachLifecycle(window, rootModel);
+            return window;
+        }
+
+        private static Window WrapInWindow(UIElement view)
+        {
+            return new Window
+            {
+                Content = view,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterScreen
+            };
+        }
+
+        /// <summary>
+        /// A Title set or bound by the view itself wins over the view model's DisplayName.
+        /// </summary>
+        private static void BindTitle(Window window, object rootModel)
+        {
+            if (!(rootModel is IHaveDisplayName)
+                || window.ReadLocalValue(Window.TitleProperty) != DependencyProperty.UnsetValue)
+            {
+                return;
+            }
+
+            window.SetBinding(Window.TitleProperty, new Binding(nameof(IHaveDisplayName.DisplayName))
+            {
+                Mode = BindingMode.TwoWay
+            });
+        }
+
+        /// <summary>
+        /// Each setting names a public writable property of the window; unknown names are traced
+        /// and skipped.
+        /// </summary>
+        private static void ApplySettings(Window window, IDictionary<string, object> settings)
+        {
+            if (settings == null)
+            {
+                return;
+            }
+
+            foreach (var setting in settings)
+            {
+                var property = window.GetType().GetProperty(setting.Key);
+                if (property == null || !property.CanWrite)
+                {
+                    Trace.TraceWarning($"Window setting '{setting.Key}' matches no writable property of {window.GetType().Name}.");
+                    continue;
+                }
+
+                property.SetValue(window, setting.Value, null);
+            }
+        }
+
+        /// <summary>
+        /// The active window of the application, else its main window, as long as it has been
+        /// shown: WPF refuses an owner that never was.
+        /// </summary>
+        private static Window InferOwner(Window window)
+        {
+            var application = Application.Current;
+            if (application == null)
+            {
+                return null;
+            }
+
+            var owner = application.Windows.OfType<Window>().FirstOrDefault(t => t.IsActive)
+                ?? application.MainWindow;
+
+            return owner != null && owner != window && owner.IsLoaded ? owner : null;
+        }
+
+        private static void AttachLifecycle(Window window, object rootModel)
+        {
+            if (rootModel is IGuardClose guard)
+            {
+                GuardClosing(window, guard);
+            }
+
+            if (rootModel is IDeactivate deactivatable)
+            {
+                window.Closed += (sender, e) => Await(deactivatable.DeactivateAsync(true, CancellationToken.None));
+            }
+
+            if (rootModel is IActivate activatable)
+            {
+                Await(activatable.ActivateAsync(CancellationToken.None));
+            }
+        }
+
+        /// <summary>
+        /// A guard that answers at once decides the close directly. A pending one cancels this
+        /// close and closes the window again once it agrees.
+        /// </summary>
+        private static void GuardClosing(Window window, IGuardClose guard)
+        {
+            var isCloseApproved = false;
+
+            window.Closing += async (sender, e) =>
+            {
+                if (isCloseApproved)
+                {
+                    return;
+                }
+
+                var canClose = guard.CanCloseAsync(CancellationToken.None);
+                if (canClose.IsCompleted)
+                {
+                    e.Cancel = !canClose.GetAwaiter().GetResult();
+                    return;
+                }
+
+                e.Cancel = true;
+                if (await canClose)
+                {
+                    isCloseApproved = true;
+                    window.Close();
+                }
+            };
+        }
+
+        /// <summary>
+        /// Async void so that a failure is rethrown on the dispatcher, where
+        /// DispatcherUnhandledException sees it, instead of being lost with the task.
+        /// </summary>
+        private static async void Await(Task task)
+        {
+            await task;
+        }
+    }
+}

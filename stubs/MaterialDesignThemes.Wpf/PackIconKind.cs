@@ -1,0 +1,15 @@
+// Stand-in for PackIconKind of MaterialDesignThemes.Wpf (not served here), reduced to a few icons.
+namespace MaterialDesignThemes.Wpf
+{
+    public enum PackIconKind
+    {
+        Alert,
+        ArrowLeft,
+        Check,
+        ChevronRight,
+        Close,
+        Help,
+        Information,
+        OpenInNew
+    }
+}

@@ -1,0 +1,47 @@
+// Part of the stand-in for MaterialDesignThemes.Wpf (not served here): turns a theme into the
+// brushes under ThemeResourceKeys and back.
+using System.Windows;
+using System.Windows.Media;
+
+namespace MaterialDesignThemes.Wpf
+{
+    internal static class ThemeBrushes
+    {
+        /// <summary>
+        /// Replacing an entry (rather than changing a brush) is what makes DynamicResource users
+        /// pick up the new colour.
+        /// </summary>
+        public static void Write(ResourceDictionary resources, ITheme theme)
+        {
+            resources[ThemeResourceKeys.Paper] = CreateBrush(theme.Paper);
+            resources[ThemeResourceKeys.Body] = CreateBrush(theme.Body);
+            resources[ThemeResourceKeys.BodyLight] = CreateBrush(theme.BodyLight);
+            resources[ThemeResourceKeys.CardBackground] = CreateBrush(theme.CardBackground);
+            resources[ThemeResourceKeys.Divider] = CreateBrush(theme.Divider);
+        }
+
+        /// <summary>
+        /// Keys without a colour brush keep the colour the theme already has.
+        /// </summary>
+        public static void Read(ResourceDictionary resources, ITheme theme)
+        {
+            theme.Paper = ReadColor(resources, ThemeResourceKeys.Paper, theme.Paper);
+            theme.Body = ReadColor(resources, ThemeResourceKeys.Body, theme.Body);
+            theme.BodyLight = ReadColor(resources, ThemeResourceKeys.BodyLight, theme.BodyLight);
+            theme.CardBackground = ReadColor(resources, ThemeResourceKeys.CardBackground, theme.CardBackground);
+            theme.Divider = ReadColor(resources, ThemeResourceKeys.Divider, theme.Divider);
+        }
+
+        private static SolidColorBrush CreateBrush(Color color)
+        {
+            var brush = new SolidColorBrush(color);
+            brush.Freeze();
+            return brush;
+        }
+
+        private static Color ReadColor(ResourceDictionary resources, string key, Color fallback)
+        {
+            return resources[key] is SolidColorBrush brush ? brush.Color : fallback;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+// Part of the stand-in for MaterialDesignThemes.Wpf (not served here): the initial theme brushes,
+// for App.xaml to merge so that views have them before any theme is set.
+using System.Windows;
+
+namespace MaterialDesignThemes.Wpf
+{
+    /// <summary>
+    /// Holds the brushes of the light theme, or of the dark one with IsDark. PaletteHelper writes
+    /// into the application's own dictionary, which takes precedence over merged ones.
+    /// </summary>
+    public class ThemeDictionary : ResourceDictionary
+    {
+        private bool _isDark;
+
+        public ThemeDictionary()
+        {
+            Apply();
+        }
+
+        public bool IsDark
+        {
+            get => _isDark;
+            set
+            {
+                _isDark = value;
+                Apply();
+            }
+        }
+
+        private void Apply()
+        {
+            var theme = new Theme();
+            theme.SetBaseTheme(_isDark ? Theme.Dark : Theme.Light);
+            ThemeBrushes.Write(this, theme);
+        }
+    }
+}
