@@ -204,7 +204,11 @@ namespace TalriZo
             {
                 Options =
                 {
-                    ResolveUnregisteredConcreteTypes = false
+                    ResolveUnregisteredConcreteTypes = false,
+                    // Verifying on the first resolve would refuse the transient, disposable Session
+                    // (SessionManagement disposes it) and the transient client listener that the
+                    // singleton SessionManagement holds.
+                    EnableAutoVerification = false
                 }
             };
 
@@ -267,6 +271,8 @@ namespace TalriZo
 
             container.Register<SessionManagement>(Lifestyle.Singleton);
             container.Register<Session>();
+            // SessionFactory takes a new Session, with its own tasks, from the container per phone.
+            container.RegisterInstance<Func<Session>>(container.GetInstance<Session>);
             container.Register<SessionFactory>(Lifestyle.Singleton);
 
             container.Register<SessionLifeCycleAwareCollection>(Lifestyle.Singleton);

@@ -37,7 +37,7 @@ namespace TalriZo.Views.Main {
             // The bus is shared by all sessions; only normal heartbeats from this session count.
             return _heartbeats.Stream()
                               .Where(t => t.Session == Session)
-                              .Where(t => t.Status == HeartBeatStatus.Normal)
+                              .Where(t => t.Status == HeartBeatStatus.Alive)
                               .Select(t => t.HeartBeat)
                               .ObserveOn(_schedulers.MainThread())
                               .Subscribe(OnHeartBeat);

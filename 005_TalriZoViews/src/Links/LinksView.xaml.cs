@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Links
+{
+    public partial class LinksView
+    {
+        public LinksView()
+        {
+            InitializeComponent();
+        }
+    }
+}

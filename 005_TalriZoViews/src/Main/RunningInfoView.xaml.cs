@@ -1,0 +1,7 @@
+namespace TalriZo.Views.Main {
+    public partial class RunningInfoView {
+        public RunningInfoView() {
+            InitializeComponent();
+        }
+    }
+}

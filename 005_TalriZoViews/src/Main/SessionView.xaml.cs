@@ -1,0 +1,7 @@
+namespace TalriZo.Views.Main {
+    public partial class SessionView {
+        public SessionView() {
+            InitializeComponent();
+        }
+    }
+}

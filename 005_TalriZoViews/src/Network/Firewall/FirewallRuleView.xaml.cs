@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Network.Firewall
+{
+	public partial class FirewallRuleView
+	{
+		public FirewallRuleView()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace TalriZo.Views
+{
+    public partial class ShellView
+    {
+        public ShellView()
+        {
+            InitializeComponent();
+        }
+    }
+}

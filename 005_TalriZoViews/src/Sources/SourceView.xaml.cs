@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Sources
+{
+    public partial class SourceView
+    {
+        public SourceView()
+        {
+            InitializeComponent();
+        }
+    }
+}

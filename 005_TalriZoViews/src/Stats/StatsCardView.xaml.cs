@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Stats
+{
+    public partial class StatsCardView
+    {
+        public StatsCardView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Status
+{
+    public partial class StatusView
+    {
+        public StatusView()
+        {
+            InitializeComponent();
+        }
+    }
+}

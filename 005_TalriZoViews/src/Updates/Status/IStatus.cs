@@ -1,0 +1,9 @@
+namespace TalriZo.Views.Updates.Status
+{
+    /// <summary>
+    /// A state of the app update, which the update card shows.
+    /// </summary>
+    public interface IStatus
+    {
+    }
+}

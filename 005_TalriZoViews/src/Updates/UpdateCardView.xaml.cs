@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Updates
+{
+    public partial class UpdateCardView
+    {
+        public UpdateCardView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Updates.ViewModels
+{
+    public partial class DownloadingStateView
+    {
+        public DownloadingStateView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Updates.ViewModels
+{
+    public partial class UpdateAvailableStateView
+    {
+        public UpdateAvailableStateView()
+        {
+            InitializeComponent();
+        }
+    }
+}

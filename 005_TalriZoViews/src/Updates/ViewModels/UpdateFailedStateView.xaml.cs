@@ -1,0 +1,10 @@
+namespace TalriZo.Views.Updates.ViewModels
+{
+    public partial class UpdateFailedStateView
+    {
+        public UpdateFailedStateView()
+        {
+            InitializeComponent();
+        }
+    }
+}
