@@ -30,7 +30,8 @@ namespace TalriZo.Network.Payload
         {
             foreach (var formattedPayload in _decoratedFormatter.Format(inputPayload))
             {
-                yield return WrapInStreamData(formattedPayload);
+                // An empty payload stays empty, so NetworkCapture drops it as it drops the others.
+                yield return formattedPayload.Count > 0 ? WrapInStreamData(formattedPayload) : formattedPayload;
             }
         }
 
