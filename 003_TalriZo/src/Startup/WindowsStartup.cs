@@ -52,21 +52,12 @@ namespace TalriZo.Startup
         }
 
         /// <summary>
-        /// Replaces any earlier value. Throws InvalidOperationException when the user has no Run
-        /// key, which Windows always creates.
+        /// Replaces any earlier value.
         /// </summary>
         public void LaunchOnStartup(string argsOrNull)
         {
             var command = CreateCommand(argsOrNull);
-            RegistryKeys.GetStartupKey().Write(key =>
-            {
-                if (key == null)
-                {
-                    throw new InvalidOperationException("The startup registry key does not exist.");
-                }
-
-                key.SetValue(_name, command);
-            });
+            RegistryKeys.GetStartupKey().Write(key => key.SetValue(_name, command));
         }
 
         public void Disable()
