@@ -2,8 +2,6 @@
 // with the 3.x synchronous CreateWindow; the view model lifecycle goes through Core 5's async API.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -42,17 +40,10 @@ namespace Caliburn.Micro
             (rootModel as IViewAware)?.AttachView(view, context);
 
             BindTitle(window, rootModel);
-            ApplySettings(window, settings);
 
+            // The program opens only root windows (isDialog is false); the first is the main one.
             var application = Application.Current;
-            if (isDialog)
-            {
-                window.Owner = InferOwner(window);
-                window.WindowStartupLocation = window.Owner != null
-                    ? WindowStartupLocation.CenterOwner
-                    : WindowStartupLocation.CenterScreen;
-            }
-            else if (application != null && application.MainWindow == null)
+            if (application != null && application.MainWindow == null)
             {
                 application.MainWindow = window;
             }
@@ -86,48 +77,6 @@ namespace Caliburn.Micro
             {
                 Mode = BindingMode.TwoWay
             });
-        }
-
-        /// <summary>
-        /// Each setting names a public writable property of the window; unknown names are traced
-        /// and skipped.
-        /// </summary>
-        private static void ApplySettings(Window window, IDictionary<string, object> settings)
-        {
-            if (settings == null)
-            {
-                return;
-            }
-
-            foreach (var setting in settings)
-            {
-                var property = window.GetType().GetProperty(setting.Key);
-                if (property == null || !property.CanWrite)
-                {
-                    Trace.TraceWarning($"Window setting '{setting.Key}' matches no writable property of {window.GetType().Name}.");
-                    continue;
-                }
-
-                property.SetValue(window, setting.Value, null);
-            }
-        }
-
-        /// <summary>
-        /// The active window of the application, else its main window, as long as it has been
-        /// shown: WPF refuses an owner that never was.
-        /// </summary>
-        private static Window InferOwner(Window window)
-        {
-            var application = Application.Current;
-            if (application == null)
-            {
-                return null;
-            }
-
-            var owner = application.Windows.OfType<Window>().FirstOrDefault(t => t.IsActive)
-                ?? application.MainWindow;
-
-            return owner != null && owner != window && owner.IsLoaded ? owner : null;
         }
 
         private static void AttachLifecycle(Window window, object rootModel)

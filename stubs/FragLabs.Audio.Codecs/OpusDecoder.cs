@@ -10,6 +10,8 @@ namespace FragLabs.Audio.Codecs
     public class OpusDecoder : IDisposable
     {
         private readonly IOpusDecoder _decoder;
+        private readonly int _sampleRate;
+        private readonly int _channels;
 
         /// <summary>
         /// Largest frame Opus can carry (120 ms), in samples per channel.
@@ -22,53 +24,29 @@ namespace FragLabs.Audio.Codecs
         /// </summary>
         private int _lostFrameSize;
 
-        private bool _disposed;
-
-        private OpusDecoder(IOpusDecoder decoder, int outputSamplingRate, int outputChannels)
+        private OpusDecoder(IOpusDecoder decoder, int outputSampleRate, int outputChannels)
         {
-            _decoder = decoder ?? throw new ArgumentNullException(nameof(decoder));
-            OutputSamplingRate = outputSamplingRate;
-            OutputChannels = outputChannels;
-            _maxFrameSize = outputSamplingRate * 120 / 1000;
-            _lostFrameSize = outputSamplingRate * 20 / 1000;
+            _decoder = decoder;
+            _sampleRate = outputSampleRate;
+            _channels = outputChannels;
+            _maxFrameSize = outputSampleRate * 120 / 1000;
+            _lostFrameSize = outputSampleRate * 20 / 1000;
         }
 
-        /// <param name="outputSampleRate">8000, 12000, 16000, 24000 or 48000.</param>
-        /// <param name="outputChannels">1 or 2.</param>
         public static OpusDecoder Create(int outputSampleRate, int outputChannels)
         {
-            OpusFormat.CheckSamplingRate(outputSampleRate, nameof(outputSampleRate));
-            OpusFormat.CheckChannels(outputChannels, nameof(outputChannels));
-
-            var decoder = OpusCodecFactory.CreateDecoder(outputSampleRate, outputChannels, null);
-            return new OpusDecoder(decoder, outputSampleRate, outputChannels);
+            return new OpusDecoder(OpusCodecFactory.CreateDecoder(outputSampleRate, outputChannels, null), outputSampleRate, outputChannels);
         }
 
-        public int OutputSamplingRate { get; }
-
-        public int OutputChannels { get; }
-
         /// <summary>
-        /// Decodes the first <paramref name="dataLength"/> bytes of <paramref name="input"/>; a null
-        /// input or a zero length stands for a lost packet, which is concealed.
+        /// A null input or a zero length stands for a lost packet, which is concealed.
+        /// decodedLength counts the samples over all channels (16 bits each).
         /// </summary>
-        /// <param name="decodedLength">Samples decoded over all channels (16 bits each), so the
-        /// PCM is twice that many bytes at the start of the returned array.</param>
         public byte[] Decode(byte[] input, int dataLength, out int decodedLength)
         {
-            if (_disposed)
-            {
-                throw new ObjectDisposedException(nameof(OpusDecoder));
-            }
-
-            if (dataLength < 0 || (input == null && dataLength != 0) || (input != null && dataLength > input.Length))
-            {
-                throw new ArgumentOutOfRangeException(nameof(dataLength), dataLength, "The length must lie within the input.");
-            }
-
-            var pcm = new short[_maxFrameSize * OutputChannels];
+            var pcm = new short[_maxFrameSize * _channels];
             int samplesPerChannel;
-            if (dataLength == 0)
+            if (input == null || dataLength == 0)
             {
                 samplesPerChannel = _decoder.Decode(ReadOnlySpan<byte>.Empty, pcm, _lostFrameSize, false);
             }
@@ -78,18 +56,12 @@ namespace FragLabs.Audio.Codecs
                 _lostFrameSize = ToWholeTenMilliseconds(samplesPerChannel);
             }
 
-            decodedLength = samplesPerChannel * OutputChannels;
+            decodedLength = samplesPerChannel * _channels;
             return OpusFormat.ToBytes(pcm, decodedLength);
         }
 
         public void Dispose()
         {
-            if (_disposed)
-            {
-                return;
-            }
-
-            _disposed = true;
             _decoder.Dispose();
         }
 
@@ -98,9 +70,8 @@ namespace FragLabs.Audio.Codecs
         /// </summary>
         private int ToWholeTenMilliseconds(int samplesPerChannel)
         {
-            var tenMilliseconds = OutputSamplingRate / 100;
-            var count = Math.Max(1, (samplesPerChannel + tenMilliseconds - 1) / tenMilliseconds);
-            return count * tenMilliseconds;
+            var tenMilliseconds = _sampleRate / 100;
+            return Math.Max(1, (samplesPerChannel + tenMilliseconds - 1) / tenMilliseconds) * tenMilliseconds;
         }
     }
 }

@@ -1,5 +1,4 @@
 // In-memory stand-in for the Windows Firewall service that WindowsFirewallHelper drives.
-using System;
 using System.Collections.Generic;
 using WindowsFirewallHelper.FirewallRules;
 
@@ -27,15 +26,10 @@ namespace WindowsFirewallHelper
         public IFirewallRule CreateApplicationRule(FirewallProfiles profiles, string name, FirewallAction action,
             string filename, FirewallProtocol protocol)
         {
-            if (string.IsNullOrWhiteSpace(filename))
-            {
-                throw new ArgumentException("Value cannot be null or whitespace.", nameof(filename));
-            }
-
             return new FirewallWASRule(name, action, FirewallDirection.Inbound, profiles)
             {
                 ApplicationName = filename,
-                Protocol = protocol ?? throw new ArgumentNullException(nameof(protocol)),
+                Protocol = protocol
             };
         }
     }
