@@ -205,10 +205,12 @@ namespace TalriZo
                 Options =
                 {
                     ResolveUnregisteredConcreteTypes = false,
-                    // Verifying on the first resolve would refuse the transient, disposable Session
-                    // (SessionManagement disposes it) and the transient client listener that the
-                    // singleton SessionManagement holds.
-                    EnableAutoVerification = false
+                    // Auto-verification on the first resolve would refuse the transient, disposable
+                    // MemoryCache.Default and Session (SessionManagement disposes it).
+                    EnableAutoVerification = false,
+                    // SimpleInjector 5 checks lifestyles on every first resolve; the singleton
+                    // SessionManagement holds the transient client listener.
+                    SuppressLifestyleMismatchVerification = true
                 }
             };
 
