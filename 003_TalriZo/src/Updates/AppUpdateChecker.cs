@@ -21,13 +21,13 @@ namespace TalriZo.Updates
         /// <summary>
         /// Emits the published version when it is newer than the running one, then completes; it
         /// completes without a value when there is none. Failing to fetch or read the release
-        /// file fails the stream. The program passes nothing: the release file is
+        /// file fails the stream. The program passes nothing: the release file is then
         /// LinkConstants.LatestRelease and the running version AppUtils.GetSemVer().
         /// </summary>
-        public IObservable<AppUpdate> CheckForUpdate(string latestReleaseUrl = LinkConstants.LatestRelease,
+        public IObservable<AppUpdate> CheckForUpdate(string latestReleaseUrl = null,
             string currentVersion = null)
         {
-            var file = new ConfigFile(latestReleaseUrl);
+            var file = new ConfigFile(latestReleaseUrl ?? LinkConstants.LatestRelease);
             return _downloader
                 .DownloadIfNecessary(file.LinkUrl, file.GetLocalPath())
                 .Select(_ => _reader.Read(file) ?? throw new InvalidDataException($"{file.GetName()} is empty."))
