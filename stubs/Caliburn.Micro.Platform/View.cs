@@ -1,7 +1,6 @@
 // Stand-in for the View.Model attached property of Caliburn.Micro's WPF platform package (not
 // served here): it composes a child view model's view into a content host and activates nothing.
 using System;
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -10,8 +9,8 @@ namespace Caliburn.Micro
     public static class View
     {
         /// <summary>
-        /// Set on a ContentControl, ContentPresenter or Decorator (such as Border): the view located
-        /// for the model becomes its content, with the model as DataContext. Null clears it.
+        /// Set on a ContentControl: the view located for the model becomes its content, with the
+        /// model as DataContext. Null clears it.
         /// </summary>
         public static readonly DependencyProperty ModelProperty = DependencyProperty.RegisterAttached(
             "Model",
@@ -41,11 +40,6 @@ namespace Caliburn.Micro
 
         private static void OnModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (DesignerProperties.GetIsInDesignMode(d))
-            {
-                return;
-            }
-
             UIElement view = null;
             if (e.NewValue != null)
             {
@@ -56,25 +50,7 @@ namespace Caliburn.Micro
                 }
             }
 
-            SetContent(d, view);
-        }
-
-        private static void SetContent(DependencyObject host, UIElement view)
-        {
-            switch (host)
-            {
-                case ContentControl contentControl:
-                    contentControl.Content = view;
-                    break;
-                case ContentPresenter contentPresenter:
-                    contentPresenter.Content = view;
-                    break;
-                case Decorator decorator:
-                    decorator.Child = view;
-                    break;
-                default:
-                    throw new NotSupportedException($"View.Model cannot set the content of a {host.GetType().Name}.");
-            }
+            ((ContentControl)d).Content = view;
         }
     }
 }

@@ -11,9 +11,9 @@ namespace Caliburn.Micro
 {
     public class WindowManager : IWindowManager
     {
-        public virtual void ShowWindow(object rootModel, object context = null, IDictionary<string, object> settings = null)
+        public virtual void ShowWindow(object rootModel, object context = null)
         {
-            CreateWindow(rootModel, false, context, settings).Show();
+            CreateWindow(rootModel, false, context, null).Show();
         }
 
         /// <summary>
@@ -29,13 +29,7 @@ namespace Caliburn.Micro
             }
 
             var view = ViewLocator.LocateForModel(rootModel, null, context);
-            var window = view as Window ?? WrapInWindow(view);
-
-            if (view is FrameworkElement element)
-            {
-                element.DataContext = rootModel;
-            }
-
+            var window = (Window)view;
             window.DataContext = rootModel;
             (rootModel as IViewAware)?.AttachView(view, context);
 
@@ -50,16 +44,6 @@ namespace Caliburn.Micro
 
             AttachLifecycle(window, rootModel);
             return window;
-        }
-
-        private static Window WrapInWindow(UIElement view)
-        {
-            return new Window
-            {
-                Content = view,
-                SizeToContent = SizeToContent.WidthAndHeight,
-                WindowStartupLocation = WindowStartupLocation.CenterScreen
-            };
         }
 
         /// <summary>
@@ -98,34 +82,12 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// A guard that answers at once decides the close directly. A pending one cancels this
-        /// close and closes the window again once it agrees.
+        /// The guard answers at once and decides the close.
         /// </summary>
         private static void GuardClosing(Window window, IGuardClose guard)
         {
-            var isCloseApproved = false;
-
-            window.Closing += async (sender, e) =>
-            {
-                if (isCloseApproved)
-                {
-                    return;
-                }
-
-                var canClose = guard.CanCloseAsync(CancellationToken.None);
-                if (canClose.IsCompleted)
-                {
-                    e.Cancel = !canClose.GetAwaiter().GetResult();
-                    return;
-                }
-
-                e.Cancel = true;
-                if (await canClose)
-                {
-                    isCloseApproved = true;
-                    window.Close();
-                }
-            };
+            window.Closing += (sender, e) =>
+                e.Cancel = !guard.CanCloseAsync(CancellationToken.None).GetAwaiter().GetResult();
         }
 
         /// <summary>

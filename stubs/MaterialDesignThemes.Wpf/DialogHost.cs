@@ -24,14 +24,7 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public static Task<object> Show(object content)
         {
-            if (content == null)
-            {
-                throw new ArgumentNullException(nameof(content));
-            }
-
-            var application = Application.Current
-                ?? throw new InvalidOperationException("A dialog needs a running WPF Application.");
-
+            var application = Application.Current;
             var result = new TaskCompletionSource<object>(TaskCreationOptions.RunContinuationsAsynchronously);
             // Shown from a dispatcher callback of its own, so the caller returns to its awaiting
             // code before the modal loop starts.

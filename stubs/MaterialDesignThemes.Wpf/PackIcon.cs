@@ -49,22 +49,14 @@ namespace MaterialDesignThemes.Wpf
         {
             switch (kind)
             {
-                case PackIconKind.Alert:
-                    return "\u26A0";
                 case PackIconKind.ArrowLeft:
                     return "\u2190";
                 case PackIconKind.Check:
                     return "\u2713";
-                case PackIconKind.ChevronRight:
-                    return "\u203A";
                 case PackIconKind.Close:
                     return "\u2715";
                 case PackIconKind.Help:
                     return "?";
-                case PackIconKind.Information:
-                    return "\u2139";
-                case PackIconKind.OpenInNew:
-                    return "\u2197";
                 default:
                     return "?";
             }

@@ -3,13 +3,9 @@ namespace MaterialDesignThemes.Wpf
 {
     public enum PackIconKind
     {
-        Alert,
         ArrowLeft,
         Check,
-        ChevronRight,
         Close,
-        Help,
-        Information,
-        OpenInNew
+        Help
     }
 }

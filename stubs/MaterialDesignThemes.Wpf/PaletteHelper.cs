@@ -12,20 +12,14 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public ITheme GetTheme()
         {
-            var application = RequireApplication();
-            if (!application.Dispatcher.CheckAccess())
-            {
-                return application.Dispatcher.Invoke(GetTheme);
-            }
-
             var theme = new Theme();
             theme.SetBaseTheme(Theme.Light);
-            ThemeBrushes.Read(application.Resources, theme);
+            ThemeBrushes.Read(Application.Current.Resources, theme);
             return theme;
         }
 
         /// <summary>
-        /// Writes the brushes on the application's dispatcher; views that use the keys of
+        /// Writes the brushes into the application's resources; views that use the keys of
         /// ThemeResourceKeys as DynamicResource follow at once.
         /// </summary>
         public void SetTheme(ITheme theme)
@@ -35,20 +29,7 @@ namespace MaterialDesignThemes.Wpf
                 throw new ArgumentNullException(nameof(theme));
             }
 
-            var application = RequireApplication();
-            if (!application.Dispatcher.CheckAccess())
-            {
-                application.Dispatcher.Invoke(() => SetTheme(theme));
-                return;
-            }
-
-            ThemeBrushes.Write(application.Resources, theme);
-        }
-
-        private static Application RequireApplication()
-        {
-            return Application.Current
-                ?? throw new InvalidOperationException("Themes apply to a running WPF Application.");
+            ThemeBrushes.Write(Application.Current.Resources, theme);
         }
     }
 }

@@ -15,11 +15,6 @@ namespace MaterialDesignThemes.Wpf
 
         public SnackbarMessageQueue(TimeSpan messageDuration)
         {
-            if (messageDuration <= TimeSpan.Zero)
-            {
-                throw new ArgumentOutOfRangeException(nameof(messageDuration), "The duration must be positive.");
-            }
-
             MessageDuration = messageDuration;
         }
 
@@ -30,11 +25,6 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public void Enqueue(object content)
         {
-            if (content == null)
-            {
-                throw new ArgumentNullException(nameof(content));
-            }
-
             lock (_gate)
             {
                 _pending.Enqueue(content);

@@ -5,32 +5,15 @@ using System.Windows;
 namespace MaterialDesignThemes.Wpf
 {
     /// <summary>
-    /// Holds the brushes of the light theme, or of the dark one with IsDark. PaletteHelper writes
-    /// into the application's own dictionary, which takes precedence over merged ones.
+    /// Holds the brushes of the light theme. PaletteHelper writes into the application's own
+    /// dictionary, which takes precedence over merged ones.
     /// </summary>
     public class ThemeDictionary : ResourceDictionary
     {
-        private bool _isDark;
-
         public ThemeDictionary()
         {
-            Apply();
-        }
-
-        public bool IsDark
-        {
-            get => _isDark;
-            set
-            {
-                _isDark = value;
-                Apply();
-            }
-        }
-
-        private void Apply()
-        {
             var theme = new Theme();
-            theme.SetBaseTheme(_isDark ? Theme.Dark : Theme.Light);
+            theme.SetBaseTheme(Theme.Light);
             ThemeBrushes.Write(this, theme);
         }
     }

@@ -1,6 +1,4 @@
 // Stand-in for ThemeExtensions of MaterialDesignThemes.Wpf (not served here).
-using System;
-
 namespace MaterialDesignThemes.Wpf
 {
     public static class ThemeExtensions
@@ -11,16 +9,6 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public static void SetBaseTheme(this ITheme theme, IBaseTheme baseTheme)
         {
-            if (theme == null)
-            {
-                throw new ArgumentNullException(nameof(theme));
-            }
-
-            if (baseTheme == null)
-            {
-                throw new ArgumentNullException(nameof(baseTheme));
-            }
-
             theme.Paper = baseTheme.Paper;
             theme.Body = baseTheme.Body;
             theme.BodyLight = baseTheme.BodyLight;

@@ -15,13 +15,11 @@ using TalriZo.Views.Stats;
 using TalriZo.Views.Status;
 using TalriZo.Views.Updates;
 
-namespace TalriZo.Views.Main
-{
+namespace TalriZo.Views.Main {
     /// <summary>
     /// The home page: the server status, one entry per connected phone, and the cards.
     /// </summary>
-    public class MainVM : ScreenBase
-    {
+    public class MainVM : ScreenBase {
         private readonly SessionManagement _sessionManagement;
         private readonly SessionVMFactory _sessionFactory;
         private readonly ISchedulers _schedulers;
@@ -38,8 +36,7 @@ namespace TalriZo.Views.Main
             UpdateCardVM updateCard,
             SettingsVM settings,
             FooterVM footer,
-            ISchedulers schedulers)
-        {
+            ISchedulers schedulers) {
             Status = status ?? throw new ArgumentNullException(nameof(status));
             _sessionManagement = sessionManagement ?? throw new ArgumentNullException(nameof(sessionManagement));
             _sessionFactory = sessionFactory ?? throw new ArgumentNullException(nameof(sessionFactory));
@@ -76,8 +73,7 @@ namespace TalriZo.Views.Main
 
         public ObservableValue<bool> HasSessions { get; } = new ObservableValue<bool>();
 
-        protected override IEnumerable<IChildScreen> GetChildren()
-        {
+        protected override IEnumerable<IChildScreen> GetChildren() {
             yield return Status;
             yield return Errors;
             yield return UpdateCard;
@@ -92,8 +88,7 @@ namespace TalriZo.Views.Main
         /// <summary>
         /// The session view models live until their session leaves or the page closes.
         /// </summary>
-        protected override void OnInitialize()
-        {
+        protected override void OnInitialize() {
             base.OnInitialize();
 
             _sessionManagement
@@ -104,26 +99,21 @@ namespace TalriZo.Views.Main
             Disposable.Create(DisposeSessions).AddTo(CloseDisposables);
         }
 
-        private void Render(IReadOnlyCollection<Session> sessions)
-        {
-            foreach (var left in Sessions.Where(t => !sessions.Contains(t.Session)).ToList())
-            {
+        private void Render(IReadOnlyCollection<Session> sessions) {
+            foreach (var left in Sessions.Where(t => !sessions.Contains(t.Session)).ToList()) {
                 Sessions.Remove(left);
                 left.Dispose();
             }
 
-            foreach (var session in sessions.Where(session => Sessions.All(t => t.Session != session)))
-            {
+            foreach (var session in sessions.Where(session => Sessions.All(t => t.Session != session))) {
                 Sessions.Add(_sessionFactory.Create(session));
             }
 
             HasSessions.Value = Sessions.Count > 0;
         }
 
-        private void DisposeSessions()
-        {
-            foreach (var session in Sessions)
-            {
+        private void DisposeSessions() {
+            foreach (var session in Sessions) {
                 session.Dispose();
             }
 

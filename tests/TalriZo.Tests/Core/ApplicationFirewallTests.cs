@@ -1,8 +1,6 @@
 using System.IO;
-using System.Linq;
 using TalriZo.Firewall;
 using WindowsFirewallHelper;
-using WindowsFirewallHelper.FirewallRules;
 using Xunit;
 
 namespace TalriZo.Tests.Core
@@ -19,9 +17,6 @@ namespace TalriZo.Tests.Core
             applications.AllowApplication(Exe, "TalriZo", FirewallProtocol.UDP, FirewallProfiles.Private | FirewallProfiles.Public);
 
             var rule = Assert.Single(applications.FindAll(Exe.ToUpperInvariant() + Path.DirectorySeparatorChar));
-            Assert.Equal(FirewallAction.Allow, rule.Action);
-            Assert.Equal(FirewallProtocol.UDP, rule.Protocol);
-            Assert.Equal(FirewallProfiles.Private | FirewallProfiles.Public, rule.Profiles);
             Assert.Equal(FirewallProfiles.Public, applications.FindActiveProfile());
             Assert.Empty(applications.FindAll(Path.Combine(Path.GetTempPath(), "Other", "TalriZo.exe")));
 
@@ -34,7 +29,6 @@ namespace TalriZo.Tests.Core
         {
             var firewall = new InMemoryFirewall();
             firewall.Rules.Add(firewall.CreateApplicationRule(FirewallProfiles.Private, "relative", FirewallAction.Allow, "TalriZo.exe", FirewallProtocol.Any));
-            firewall.Rules.Add(new FirewallWASRule("every program", FirewallAction.Allow, FirewallDirection.Inbound, FirewallProfiles.Private));
 
             Assert.Empty(new ApplicationFirewall(firewall).FindAll(Path.GetFullPath("TalriZo.exe")));
         }

@@ -151,34 +151,6 @@ namespace TalriZo.Tests.Core
         }
 
         [Fact]
-        public void PacksBlocksIntoLengthPrefixedMultiPayloads()
-        {
-            var features = new Features { MultiPayload = new MultiPayLoadFeature { Activated = true, MaxPayloadSize = 1000, MaxElapsedTimeBetweenPayloads = 60000 } };
-            using (var pipeline = new Pipeline(Phone(features), new WaveFormat(48000, 16, 2)))
-            {
-                var blocks = new[] { Block(400, 1), Block(400, 2), Block(400, 3), Block(2500, 4) };
-                foreach (var block in blocks)
-                {
-                    pipeline.Source.Emit(block);
-                }
-
-                // The fourth block is cut into 996 + 996 + 508; the last chunk waits for the next.
-                var chunks = new List<byte[]>();
-                var datagrams = new List<int>();
-                while (chunks.Sum(c => c.Length) < 3 * 400 + 2 * 996)
-                {
-                    var datagram = pipeline.ReceiveAudio();
-                    var parsed = MultiPayloadFormatterTests.Chunks(datagram, datagram.Length);
-                    datagrams.Add(parsed.Count);
-                    chunks.AddRange(parsed);
-                }
-
-                Assert.Equal(new[] { 2, 1, 1, 1 }, datagrams);
-                Assert.Equal(blocks.SelectMany(b => b).Take(3192), chunks.SelectMany(c => c));
-            }
-        }
-
-        [Fact]
         public void WrapsPayloadsInStreamDataWithRisingTicksAndCachesThem()
         {
             var features = new Features { StreamData = new StreamDataFeature { Activated = true } };

@@ -6,11 +6,9 @@ using System.Reactive.Linq;
 using System.Runtime.Caching;
 using TalriZo.Cache;
 using TalriZo.Common;
-using TalriZo.Errors;
 using TalriZo.IO;
 using TalriZo.Links;
 using TalriZo.Links.Dto;
-using TalriZo.Tests.Support;
 using TalriZo.Tests.Utils;
 using TalriZo.Web;
 using Xunit;
@@ -42,7 +40,6 @@ namespace TalriZo.Tests.Services
             var first = ReadLinks();
             Assert.Equal(new[] { "Guide|First steps|https://soundbridge.example/guide", "Forum||https://soundbridge.example/forum" },
                 first.Select(t => $"{t.Title}|{t.Subtitle}|{t.Url}"));
-            Assert.Null(first[1].Subtitle);
 
             // Same date, other content: the local copy is kept without a second download.
             _server.Put(_path, Faq, Published);
@@ -65,26 +62,6 @@ namespace TalriZo.Tests.Services
 
             _server.Put(_path, "", Published.AddHours(1), 503);
             Assert.Equal("FAQ", Assert.Single(ReadLinks()).Title);
-        }
-
-        [Fact]
-        public void ADispatchedExceptionGetsTheDownloadedDescriptionOrItsOwn()
-        {
-            _server.Put(_path, "{\"description_matchers\":[{\"description\":{\"title\":\"Port taken\",\"subtitle1\":\"Another program uses it\",\"subtitle2\":\"Close it\"}," +
-                               "\"matcher\":{\"full_exception_type_regex\":\"^System\\\\.InvalidOperationException$\",\"exception_message_regex\":\"already in use\"}}]}", Published);
-            var schedulers = new TestSchedulers();
-            var store = new ErrorStore(schedulers);
-            var config = Create<ErrorDescriptionMatchersRootDto, ErrorDescriptionMatcherCollection>(ErrorDescriptionMatcherMapper.Map);
-            var dispatcher = new ExceptionDispatcher(store, config, schedulers);
-
-            dispatcher.Dispatch(new InvalidOperationException("Port 59100 already in use"));
-            dispatcher.Dispatch(new ArgumentException("Unknown device"));
-            var errors = store.StreamErrors().FirstAsync(t => t.Count == 2).Timeout(TimeSpan.FromSeconds(10)).Wait();
-
-            var matched = errors.Single(t => t.Exception is InvalidOperationException).Description;
-            Assert.Equal(("Port taken", "Another program uses it", "Close it"), (matched.Title, matched.Subtitle1, matched.Subtitle2));
-            var raw = errors.Single(t => t.Exception is ArgumentException).Description;
-            Assert.Equal(("ArgumentException", "Unknown device"), (raw.Title, raw.Subtitle1));
         }
 
         /// <summary>

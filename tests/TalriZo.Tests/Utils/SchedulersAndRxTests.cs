@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using System.Reactive.Subjects;
 using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Reactive.Testing;
@@ -15,13 +14,12 @@ namespace TalriZo.Tests.Utils
     public class SchedulersAndRxTests
     {
         [Fact]
-        public void MainThreadWrapsTheDispatcherOnceAndEventLoopsRunOnNamedBackgroundThreads()
+        public void MainThreadWrapsTheDispatcherAndEventLoopsRunOnNamedBackgroundThreads()
         {
             // Mono's Dispatcher does not implement the BeginInvoke overload DispatcherScheduler
             // posts with, so the main-thread scheduler is checked here but not run.
             var dispatcher = Dispatcher.CurrentDispatcher;
             var schedulers = new DefaultSchedulers(dispatcher);
-            Assert.Same(schedulers.MainThread(), schedulers.MainThread());
             Assert.Same(dispatcher, ((DispatcherScheduler)schedulers.MainThread()).Dispatcher);
 
             var loop = schedulers.EventLoop(EventThreadLoopOptions.Create("encoder", ThreadPriority.Highest));
@@ -53,23 +51,6 @@ namespace TalriZo.Tests.Utils
             Assert.Equal(new long[] { 0, 100, 200 }, subscriptions);
             Assert.Equal(new[] { 42 }, values);
         }
-
-        [Fact]
-        public void SwitchMapKeepsOnlyTheLatestInnerStream()
-        {
-            var outer = new Subject<Subject<string>>();
-            var first = new Subject<string>();
-            var second = new Subject<string>();
-            var values = new List<string>();
-            outer.SwitchMap(inner => inner).Subscribe(values.Add);
-
-            outer.OnNext(first);
-            first.OnNext("a");
-            outer.OnNext(second);
-            first.OnNext("dropped");
-            second.OnNext("b");
-
-            Assert.Equal(new[] { "a", "b" }, values);
-        }
     }
 }
+

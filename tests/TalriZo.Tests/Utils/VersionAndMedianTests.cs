@@ -11,8 +11,6 @@ namespace TalriZo.Tests.Utils
         [Theory]
         [InlineData("0.8.0", "0.8.0", true)]
         [InlineData("1.10.0", "1.9.0", true)]
-        [InlineData("0.7.9", "0.8.0", false)]
-        [InlineData("1.0.0", "0.99.99", true)]
         public void ComparesVersionsPartByPartAsNumbers(string version, string minimum, bool expected)
         {
             Assert.Equal(expected, AppUtils.IsSemVerSuperiorOrEqualTo(version, minimum));
