@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
-using System.Threading;
 using TalriZo.Utils;
 using Xunit;
 
@@ -59,18 +58,20 @@ namespace TalriZo.Tests.Utils
     }
 
     /// <summary>
-    /// The program initializes the Logger once in Main; the tests do it once per run.
+    /// The program initializes the Logger once in Main; the tests do it once per run, and a
+    /// test that asks while another initializes waits until it is done.
     /// </summary>
     public static class TestLogger
     {
-        private static int _initialized;
+        private static readonly Lazy<bool> Initialized = new Lazy<bool>(() =>
+        {
+            Logger.Initialize();
+            return true;
+        });
 
         public static void EnsureInitialized()
         {
-            if (Interlocked.Exchange(ref _initialized, 1) == 0)
-            {
-                Logger.Initialize();
-            }
+            _ = Initialized.Value;
         }
     }
 }
