@@ -215,7 +215,7 @@ namespace TalriZo.Views
 
         private void RunStartupActions()
         {
-            foreach (var action in _startupActions.GetActions() ?? Array.Empty<StartupAction>())
+            foreach (var action in _startupActions.GetActions())
             {
                 if (action is ShowFirewallScreenAction)
                 {

@@ -12,21 +12,18 @@ namespace Caliburn.Micro
     /// </summary>
     public abstract class BootstrapperBase
     {
-        private readonly bool _useApplication;
-
         /// <summary>
-        /// With useApplication the bootstrapper attaches to Application.Current, which must exist
-        /// when Initialize runs.
+        /// The bootstrapper attaches to Application.Current, which must exist when Initialize
+        /// runs; the program always passes true.
         /// </summary>
         protected BootstrapperBase(bool useApplication = true)
         {
-            _useApplication = useApplication;
         }
 
         /// <summary>
-        /// The application this bootstrapper is attached to; null when it was built without one.
+        /// The application this bootstrapper is attached to.
         /// </summary>
-        protected Application Application { get; set; }
+        protected Application Application { get; private set; }
 
         /// <summary>
         /// IoC is routed before Configure, so Configure may already resolve through IoC once its
@@ -34,12 +31,9 @@ namespace Caliburn.Micro
         /// </summary>
         public void Initialize()
         {
-            if (_useApplication)
-            {
-                Application = Application.Current
-                    ?? throw new InvalidOperationException("No WPF Application exists to attach the bootstrapper to.");
-                Application.Startup += OnStartup;
-            }
+            Application = Application.Current
+                ?? throw new InvalidOperationException("No WPF Application exists to attach the bootstrapper to.");
+            Application.Startup += OnStartup;
 
             IoC.GetInstance = GetInstance;
 

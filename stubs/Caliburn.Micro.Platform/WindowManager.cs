@@ -23,11 +23,6 @@ namespace Caliburn.Micro
         /// </summary>
         protected virtual Window CreateWindow(object rootModel, bool isDialog, object context, IDictionary<string, object> settings)
         {
-            if (rootModel == null)
-            {
-                throw new ArgumentNullException(nameof(rootModel));
-            }
-
             var view = ViewLocator.LocateForModel(rootModel, null, context);
             var window = (Window)view;
             window.DataContext = rootModel;
@@ -46,13 +41,9 @@ namespace Caliburn.Micro
             return window;
         }
 
-        /// <summary>
-        /// A Title set or bound by the view itself wins over the view model's DisplayName.
-        /// </summary>
         private static void BindTitle(Window window, object rootModel)
         {
-            if (!(rootModel is IHaveDisplayName)
-                || window.ReadLocalValue(Window.TitleProperty) != DependencyProperty.UnsetValue)
+            if (!(rootModel is IHaveDisplayName))
             {
                 return;
             }

@@ -1,5 +1,6 @@
 // Stand-in for the FragLabs Opus wrapper's decoder; the decoding itself is done by Concentus.
 using System;
+using System.Runtime.InteropServices;
 using Concentus;
 
 namespace FragLabs.Audio.Codecs
@@ -57,7 +58,7 @@ namespace FragLabs.Audio.Codecs
             }
 
             decodedLength = samplesPerChannel * _channels;
-            return OpusFormat.ToBytes(pcm, decodedLength);
+            return MemoryMarshal.AsBytes(pcm.AsSpan(0, decodedLength)).ToArray();
         }
 
         public void Dispose()

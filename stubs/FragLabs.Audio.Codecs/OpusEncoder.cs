@@ -1,5 +1,6 @@
 // Stand-in for the FragLabs Opus wrapper's encoder; the encoding itself is done by Concentus.
 using System;
+using System.Runtime.InteropServices;
 using Concentus;
 using Concentus.Enums;
 using FragLabs.Audio.Codecs.Opus;
@@ -55,11 +56,8 @@ namespace FragLabs.Audio.Codecs
         {
             var frameSize = input.Length / (OpusFormat.BytesPerSample * _channels);
             var packet = new byte[MaxPacketBytes];
-            encodedLength = _encoder.Encode(OpusFormat.ToSamples(input), frameSize, packet, Math.Min(sampleLength, MaxPacketBytes));
-
-            var result = new byte[encodedLength];
-            Buffer.BlockCopy(packet, 0, result, 0, encodedLength);
-            return result;
+            encodedLength = _encoder.Encode(MemoryMarshal.Cast<byte, short>(new ReadOnlySpan<byte>(input)), frameSize, packet, Math.Min(sampleLength, MaxPacketBytes));
+            return packet.AsSpan(0, encodedLength).ToArray();
         }
 
         public void Dispose()

@@ -7,28 +7,5 @@ namespace FragLabs.Audio.Codecs
     internal static class OpusFormat
     {
         public const int BytesPerSample = 2;
-
-        public static short[] ToSamples(byte[] bytes)
-        {
-            var samples = new short[bytes.Length / BytesPerSample];
-            for (var i = 0; i < samples.Length; i++)
-            {
-                samples[i] = (short)(bytes[2 * i] | (bytes[2 * i + 1] << 8));
-            }
-
-            return samples;
-        }
-
-        public static byte[] ToBytes(short[] samples, int sampleCount)
-        {
-            var bytes = new byte[sampleCount * BytesPerSample];
-            for (var i = 0; i < sampleCount; i++)
-            {
-                bytes[2 * i] = (byte)samples[i];
-                bytes[2 * i + 1] = (byte)(samples[i] >> 8);
-            }
-
-            return bytes;
-        }
     }
 }

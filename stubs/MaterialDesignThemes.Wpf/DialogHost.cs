@@ -45,10 +45,6 @@ namespace MaterialDesignThemes.Wpf
         private static void ShowModal(object content, TaskCompletionSource<object> result)
         {
             var view = ViewLocator.LocateForModel(content, null, null);
-            if (view is FrameworkElement element)
-            {
-                element.DataContext = content;
-            }
 
             var owner = Application.Current.MainWindow;
             var hasVisibleOwner = owner != null && owner.IsVisible;
@@ -82,8 +78,7 @@ namespace MaterialDesignThemes.Wpf
                     closeParameter = e.Parameter;
                     isClosedByCommand = true;
                     window.Close();
-                },
-                (sender, e) => e.CanExecute = true));
+                }));
             window.Closing += (sender, e) => e.Cancel = !isClosedByCommand;
             window.Closed += (sender, e) => result.TrySetResult(closeParameter);
 

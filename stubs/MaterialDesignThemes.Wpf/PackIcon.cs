@@ -55,8 +55,6 @@ namespace MaterialDesignThemes.Wpf
                     return "\u2713";
                 case PackIconKind.Close:
                     return "\u2715";
-                case PackIconKind.Help:
-                    return "?";
                 default:
                     return "?";
             }

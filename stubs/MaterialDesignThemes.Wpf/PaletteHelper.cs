@@ -1,5 +1,5 @@
-// Stand-in for PaletteHelper of MaterialDesignThemes.Wpf (not served here): reads and applies the
-// theme as brushes in Application.Current.Resources.
+// Stand-in for PaletteHelper of MaterialDesignThemes.Wpf (not served here): applies the theme as
+// brushes in Application.Current.Resources.
 using System;
 using System.Windows;
 
@@ -8,15 +8,9 @@ namespace MaterialDesignThemes.Wpf
     public class PaletteHelper
     {
         /// <summary>
-        /// The applied colours, the light theme's where nothing was applied yet.
+        /// A theme to fill: its only caller sets every colour through SetBaseTheme before applying it.
         /// </summary>
-        public ITheme GetTheme()
-        {
-            var theme = new Theme();
-            theme.SetBaseTheme(Theme.Light);
-            ThemeBrushes.Read(Application.Current.Resources, theme);
-            return theme;
-        }
+        public ITheme GetTheme() => new Theme();
 
         /// <summary>
         /// Writes the brushes into the application's resources; views that use the keys of

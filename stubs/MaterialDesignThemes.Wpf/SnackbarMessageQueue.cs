@@ -10,15 +10,14 @@ namespace MaterialDesignThemes.Wpf
     {
         private readonly object _gate = new object();
         private readonly Queue<object> _pending = new Queue<object>();
+        private readonly TimeSpan _messageDuration;
         private Snackbar _snackbar;
         private bool _isShowing;
 
         public SnackbarMessageQueue(TimeSpan messageDuration)
         {
-            MessageDuration = messageDuration;
+            _messageDuration = messageDuration;
         }
-
-        public TimeSpan MessageDuration { get; }
 
         /// <summary>
         /// Messages queued while no Snackbar is bound wait until one is.
@@ -86,7 +85,7 @@ namespace MaterialDesignThemes.Wpf
 
             var timer = new DispatcherTimer(DispatcherPriority.Normal, snackbar.Dispatcher)
             {
-                Interval = MessageDuration
+                Interval = _messageDuration
             };
             timer.Tick += (sender, e) =>
             {

@@ -1,5 +1,5 @@
 // Part of the stand-in for MaterialDesignThemes.Wpf (not served here): turns a theme into the
-// brushes under ThemeResourceKeys and back.
+// brushes under ThemeResourceKeys.
 using System.Windows;
 using System.Windows.Media;
 
@@ -20,28 +20,11 @@ namespace MaterialDesignThemes.Wpf
             resources[ThemeResourceKeys.Divider] = CreateBrush(theme.Divider);
         }
 
-        /// <summary>
-        /// Keys without a colour brush keep the colour the theme already has.
-        /// </summary>
-        public static void Read(ResourceDictionary resources, ITheme theme)
-        {
-            theme.Paper = ReadColor(resources, ThemeResourceKeys.Paper, theme.Paper);
-            theme.Body = ReadColor(resources, ThemeResourceKeys.Body, theme.Body);
-            theme.BodyLight = ReadColor(resources, ThemeResourceKeys.BodyLight, theme.BodyLight);
-            theme.CardBackground = ReadColor(resources, ThemeResourceKeys.CardBackground, theme.CardBackground);
-            theme.Divider = ReadColor(resources, ThemeResourceKeys.Divider, theme.Divider);
-        }
-
         private static SolidColorBrush CreateBrush(Color color)
         {
             var brush = new SolidColorBrush(color);
             brush.Freeze();
             return brush;
-        }
-
-        private static Color ReadColor(ResourceDictionary resources, string key, Color fallback)
-        {
-            return resources[key] is SolidColorBrush brush ? brush.Color : fallback;
         }
     }
 }

@@ -2,7 +2,7 @@
 // keys under which PaletteHelper puts the theme's brushes, for views to use with DynamicResource.
 namespace MaterialDesignThemes.Wpf
 {
-    public static class ThemeResourceKeys
+    internal static class ThemeResourceKeys
     {
         /// <summary>
         /// Background of windows and pages.

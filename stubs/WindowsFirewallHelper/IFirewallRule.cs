@@ -1,18 +1,10 @@
 // Stand-in for WindowsFirewallHelper's rule interface (in-memory firewall stand-in).
 namespace WindowsFirewallHelper
 {
+    /// <summary>
+    /// The program reads rules through FirewallWASRule only.
+    /// </summary>
     public interface IFirewallRule
     {
-        string Name { get; }
-
-        FirewallAction Action { get; }
-
-        FirewallDirection Direction { get; }
-
-        FirewallProfiles Profiles { get; }
-
-        FirewallProtocol Protocol { get; set; }
-
-        bool IsEnable { get; }
     }
 }

@@ -13,7 +13,9 @@ namespace TalriZo.Guards
         public void Add(string clientAddress)
         {
             if (string.IsNullOrWhiteSpace(clientAddress))
+            {
                 throw new ArgumentException("Value cannot be null or whitespace.", nameof(clientAddress));
+            }
 
             _addresses[clientAddress] = true;
         }

@@ -7,18 +7,17 @@ namespace TalriZo.Sessions
     /// </summary>
     public class AppStatus
     {
-        private AppStatus(bool isServerRunning, Exception error)
+        private AppStatus(Exception error)
         {
-            IsServerRunning = isServerRunning;
             Error = error;
         }
 
-        public static readonly AppStatus Running = new AppStatus(true, null);
+        public static readonly AppStatus Running = new AppStatus(null);
 
         public static AppStatus Failed(Exception error) =>
-            new AppStatus(false, error ?? throw new ArgumentNullException(nameof(error)));
+            new AppStatus(error ?? throw new ArgumentNullException(nameof(error)));
 
-        public bool IsServerRunning { get; }
+        public bool IsServerRunning => Error == null;
 
         public Exception Error { get; }
     }

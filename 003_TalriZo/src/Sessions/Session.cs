@@ -8,6 +8,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using TalriZo.Network.Payload;
 using TalriZo.Sessions.Tasks;
+using TalriZo.Utils.Rx;
 
 namespace TalriZo.Sessions
 {
@@ -57,7 +58,11 @@ namespace TalriZo.Sessions
 
             return _tasks
                 .Where(task => task.CanExecute(context))
-                .Select(task => Observable.Using(() => new EventLoopScheduler(), loop => task.Execute(context, loop)))
+                .Select(task => Observable.Defer(() =>
+                {
+                    var loop = new EventLoopScheduler();
+                    return task.Execute(context, loop).Finally(loop.SafeEventLoopDispose);
+                }))
                 .Merge()
                 .TakeUntil(_stopped)
                 .Finally(context.Dispose);

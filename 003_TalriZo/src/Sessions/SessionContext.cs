@@ -13,11 +13,10 @@ namespace TalriZo.Sessions
     {
         private readonly TcpClient _connection;
 
-        public SessionContext(Session session, ClientNetworkConfig clientNetworkConfig, string clientName, TcpClient connection)
+        public SessionContext(Session session, ClientNetworkConfig clientNetworkConfig, TcpClient connection)
         {
             Session = session ?? throw new ArgumentNullException(nameof(session));
             ClientNetworkConfig = clientNetworkConfig ?? throw new ArgumentNullException(nameof(clientNetworkConfig));
-            ClientName = clientName ?? throw new ArgumentNullException(nameof(clientName));
             _connection = connection ?? throw new ArgumentNullException(nameof(connection));
         }
 
@@ -25,7 +24,7 @@ namespace TalriZo.Sessions
 
         public ClientNetworkConfig ClientNetworkConfig { get; }
 
-        public string ClientName { get; }
+        public string ClientName => ClientNetworkConfig.Config.Name;
 
         public IPAddress ClientAddress => ClientNetworkConfig.ClientAddress;
 

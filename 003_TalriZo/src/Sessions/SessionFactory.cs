@@ -25,7 +25,6 @@ namespace TalriZo.Sessions
             return new SessionContext(
                 _sessionProvider(),
                 new ClientNetworkConfig(result.Config, address),
-                result.Config.Name,
                 result.Connection);
         }
     }

@@ -18,12 +18,18 @@ namespace TalriZo.Sessions
 
         public void OnPreSessionStart(Session session)
         {
-            foreach (var listener in _listeners) listener.OnPreSessionStart(session);
+            foreach (var listener in _listeners)
+            {
+                listener.OnPreSessionStart(session);
+            }
         }
 
         public void OnPostSessionStop(Session session)
         {
-            foreach (var listener in _listeners) listener.OnPostSessionStop(session);
+            foreach (var listener in _listeners)
+            {
+                listener.OnPostSessionStop(session);
+            }
         }
     }
 }

@@ -24,8 +24,6 @@ namespace TalriZo.Views.Errors
         /// </summary>
         public ObservableValue<DismissibleCardVM> Card { get; } = new ObservableValue<DismissibleCardVM>();
 
-        public ObservableValue<bool> HasErrors { get; } = new ObservableValue<bool>();
-
         public ErrorsVM(ErrorStore errorStore, ISchedulers schedulers)
         {
             _errorStore = errorStore ?? throw new ArgumentNullException(nameof(errorStore));
@@ -42,7 +40,6 @@ namespace TalriZo.Views.Errors
 
         private void Render(IReadOnlyCollection<Error> errors)
         {
-            HasErrors.Value = errors.Count > 0;
             Card.Value = errors.Count > 0 ? new DismissibleCardVM("Errors", CreateItems(errors), Dismiss) : null;
         }
 

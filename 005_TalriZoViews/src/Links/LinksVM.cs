@@ -24,8 +24,6 @@ namespace TalriZo.Views.Links
         /// </summary>
         public ObservableValue<CardVM> Card { get; } = new ObservableValue<CardVM>();
 
-        public ObservableValue<bool> HasLinks { get; } = new ObservableValue<bool>();
-
         public LinksVM(IRemoteConfig<LinkCollection> remoteLinks, ISchedulers schedulers)
         {
             _remoteLinks = remoteLinks ?? throw new ArgumentNullException(nameof(remoteLinks));
@@ -43,10 +41,9 @@ namespace TalriZo.Views.Links
         private void Render(LinkCollection links)
         {
             var items = links
-                .Select(link => new ClickableTwoLineCardItemVM(link.Title, link.Subtitle ?? string.Empty, () => Open(link)))
+                .Select(link => new ClickableTwoLineCardItemVM(link.Title, link.Subtitle, () => Open(link)))
                 .ToList<object>();
 
-            HasLinks.Value = items.Count > 0;
             Card.Value = items.Count > 0 ? new CardVM("Links", items) : null;
         }
 

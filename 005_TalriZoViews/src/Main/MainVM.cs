@@ -71,8 +71,6 @@ namespace TalriZo.Views.Main {
 
         public ObservableCollection<SessionVM> Sessions { get; } = new ObservableCollection<SessionVM>();
 
-        public ObservableValue<bool> HasSessions { get; } = new ObservableValue<bool>();
-
         protected override IEnumerable<IChildScreen> GetChildren() {
             yield return Status;
             yield return Errors;
@@ -108,8 +106,6 @@ namespace TalriZo.Views.Main {
             foreach (var session in sessions.Where(session => Sessions.All(t => t.Session != session))) {
                 Sessions.Add(_sessionFactory.Create(session));
             }
-
-            HasSessions.Value = Sessions.Count > 0;
         }
 
         private void DisposeSessions() {

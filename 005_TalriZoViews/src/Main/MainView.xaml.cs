@@ -1,9 +1,6 @@
-namespace TalriZo.Views.Main
-{
-    public partial class MainView
-    {
-        public MainView()
-        {
+namespace TalriZo.Views.Main {
+    public partial class MainView {
+        public MainView() {
             InitializeComponent();
         }
     }

@@ -31,8 +31,6 @@ namespace TalriZo.Views.Updates
         /// </summary>
         public ObservableValue<object> CurrentState { get; } = new ObservableValue<object>();
 
-        public ObservableValue<bool> IsVisible { get; } = new ObservableValue<bool>();
-
         public UpdateCardVM(AppUpdateChecker checker, AppUpdateDownloader downloader, ISchedulers schedulers)
         {
             _checker = checker ?? throw new ArgumentNullException(nameof(checker));
@@ -50,8 +48,8 @@ namespace TalriZo.Views.Updates
 
         public override IDisposable OnChildInitialize()
         {
-            var checks = _checkRequests.StartWith(Unit.Default).Select(_ => CheckForUpdate()).Switch();
-            var downloads = _downloadRequests.Select(Download).Switch();
+            var checks = _checkRequests.StartWith(Unit.Default).SwitchMap(_ => CheckForUpdate());
+            var downloads = _downloadRequests.SwitchMap(Download);
 
             return checks
                 .Merge(downloads)
@@ -122,7 +120,6 @@ namespace TalriZo.Views.Updates
             var state = _states.FirstOrDefault(t => t.IsTypeMatch(status));
             state?.SetStatus(status);
             CurrentState.Value = state;
-            IsVisible.Value = state != null;
         }
 
         private static string GetMessage(Exception e) => e.FindUpMostMessage() ?? e.GetType().Name;

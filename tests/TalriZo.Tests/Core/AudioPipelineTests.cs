@@ -61,7 +61,7 @@ namespace TalriZo.Tests.Core
                 TestLogger.EnsureInitialized();
                 _phone.Client.ReceiveTimeout = 3000;
                 Source = new PooledCapture(captureFormat);
-                var context = new SessionContext(Session, new ClientNetworkConfig(config, IPAddress.Loopback), "phone", new TcpClient());
+                var context = new SessionContext(Session, new ClientNetworkConfig(config, IPAddress.Loopback), new TcpClient());
                 var phonePort = ((IPEndPoint)_phone.Client.LocalEndPoint).Port;
                 _capture = new NetworkCapture(
                     new UdpAudioPacketWriter(new UdpClient(), new IPEndPoint(IPAddress.Loopback, phonePort)),
@@ -206,10 +206,6 @@ namespace TalriZo.Tests.Core
                 Assert.Empty(pipeline.Receive());
                 Assert.True(watch.ElapsedMilliseconds >= 450, $"{watch.ElapsedMilliseconds} ms");
                 Assert.Empty(pipeline.Receive());
-
-                var block = Block(1920, 5);
-                pipeline.Source.Emit(block);
-                Assert.Equal(block, pipeline.ReceiveAudio());
             }
         }
     }

@@ -10,7 +10,7 @@ namespace TalriZo.Tests.Core
     public sealed class MultiPayloadFormatterTests
     {
         /// <summary>Splits a payload at its 4-byte big-endian length prefixes.</summary>
-        public static List<byte[]> Chunks(byte[] payload, int count)
+        private static List<byte[]> Chunks(byte[] payload, int count)
         {
             var chunks = new List<byte[]>();
             for (var at = 0; at < count;)

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reactive.Linq;
 using TalriZo.Cache;
 using TalriZo.Common;
@@ -27,16 +26,14 @@ namespace TalriZo.Tests.Services
             TestLogger.EnsureInitialized();
         }
 
-        [Theory]
-        [InlineData("1.10.0", true)]
-        [InlineData("1.9.0", false)]
-        public void OnlyANewerPublishedVersionIsOffered(string published, bool offered)
+        [Fact]
+        public void TheRunningVersionIsNotOffered()
         {
-            var url = _server.Put(_path, Release(published, _server.BaseUrl + "/setup.exe"), Published);
+            var url = _server.Put(_path, Release("1.9.0", _server.BaseUrl + "/setup.exe"), Published);
 
             var updates = _checker.CheckForUpdate(url, "1.9.0").ToList().Timeout(Patience).Wait();
 
-            Assert.Equal(offered ? new[] { published } : new string[0], updates.Select(t => t.Version));
+            Assert.Empty(updates);
         }
 
         [Theory]

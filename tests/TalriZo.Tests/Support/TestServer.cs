@@ -35,21 +35,21 @@ namespace TalriZo.Tests.Support
         public readonly ISchedulers Schedulers = new DefaultSchedulers(Dispatcher.CurrentDispatcher);
         public readonly ClientBlacklist Blacklist = new ClientBlacklist();
         public readonly MessageSenderBus SenderBus = new MessageSenderBus();
-        public readonly MessageReceiverBus ReceiverBus = new MessageReceiverBus();
         public readonly RxBus<SessionHeartbeat> Heartbeats = new RxBus<SessionHeartbeat>();
         public readonly RxBus<AppStatus> Status = new RxBus<AppStatus>();
         public readonly IAppConfig Config;
         public readonly ErrorStore Errors;
         public readonly SessionManagement Sessions;
+        private readonly MessageReceiverBus _receiverBus = new MessageReceiverBus();
         private readonly HeartbeatGlobalListener _heartbeatListener;
         private IDisposable _running;
 
-        public TestServer(ErrorDescriptionMatcherCollection descriptions = null)
+        public TestServer()
         {
             TestLogger.EnsureInitialized();
             Config = new AppConfig(FreePort(), FreePort(), IPAddress.Loopback);
             Errors = new ErrorStore(Schedulers);
-            var dispatcher = new ExceptionDispatcher(Errors, new FixedRemoteConfig<ErrorDescriptionMatcherCollection>(descriptions ?? new ErrorDescriptionMatcherCollection()), Schedulers);
+            var dispatcher = new ExceptionDispatcher(Errors, new FixedRemoteConfig<ErrorDescriptionMatcherCollection>(new ErrorDescriptionMatcherCollection()), Schedulers);
             _heartbeatListener = new HeartbeatGlobalListener(new HeartbeatUdpClientFactory(Config), Schedulers);
             Sessions = new SessionManagement(
                 new ClientListener(Config, Blacklist, dispatcher, Schedulers),
@@ -59,7 +59,7 @@ namespace TalriZo.Tests.Support
                     {
                         new HeartbeatSessionListener(_heartbeatListener, Heartbeats),
                         new MessageSender(SenderBus),
-                        new MessageReceiver(ReceiverBus, Schedulers)
+                        new MessageReceiver(_receiverBus, Schedulers)
                     },
                     new PacketCache())),
                 new SessionLifeCycleAwareCollection(new ISessionLifeCycleAware[] { SenderBus }),
@@ -74,7 +74,7 @@ namespace TalriZo.Tests.Support
         /// </summary>
         public TestServer Start()
         {
-            var handlers = new GlobalMessageHandler(ReceiverBus, new MessageHandler[]
+            var handlers = new GlobalMessageHandler(_receiverBus, new MessageHandler[]
             {
                 new RetransmissionMessageHandler(SenderBus),
                 new AndroidVolumeMessageHandler(),

@@ -1,9 +1,7 @@
 using System;
 
-namespace TalriZo.Utils.Arrays
-{
-    public static class ArrayHelpers
-    {
+namespace TalriZo.Utils.Arrays {
+    public static class ArrayHelpers {
         /// <summary>
         /// An empty segment over a real, shared array, so it can be written and returned to a
         /// pool like any other.

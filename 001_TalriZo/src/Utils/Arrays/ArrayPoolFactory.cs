@@ -1,9 +1,6 @@
-namespace TalriZo.Utils.Arrays
-{
-    public class ArrayPoolFactory
-    {
-        public IArrayPool Create(int[] bucketSizes)
-        {
+namespace TalriZo.Utils.Arrays {
+    public class ArrayPoolFactory {
+        public IArrayPool Create(int[] bucketSizes) {
             return new ArrayPoolImpl(bucketSizes);
         }
     }

@@ -8,7 +8,7 @@ using Google.Protobuf;
 namespace TalriZo.Network.Payload
 {
     /// <summary>
-    /// Decorates another formatter. Every payload it yields is stamped with a tick and timestamp,
+    /// Decorates another formatter. Every non-empty payload it yields is stamped with a tick and timestamp,
     /// cached for retransmission, and serialized.
     /// </summary>
     public class StreamDataPayloadFormatter : PayloadFormatter

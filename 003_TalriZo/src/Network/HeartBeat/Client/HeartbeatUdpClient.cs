@@ -24,8 +24,6 @@ namespace TalriZo.Network.HeartBeat.Client
 
         public byte[] Receive(ref IPEndPoint endpoint)
         {
-            if (_client == null) throw new InvalidOperationException("Bind must be called before Receive.");
-
             return _client.Receive(ref endpoint);
         }
 
