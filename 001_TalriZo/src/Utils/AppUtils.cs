@@ -102,11 +102,14 @@ namespace TalriZo.Utils
 		/// </summary>
 		public static string GetCurrentProcessPath()
 		{
-			ProcessModule main = Process.GetCurrentProcess().MainModule;
-			if(main == null)
-				throw new InvalidOperationException("GetCurrentProcessPath failed, can't access the MainModule.");
+			using (var process = Process.GetCurrentProcess())
+			{
+				ProcessModule main = process.MainModule;
+				if(main == null)
+					throw new InvalidOperationException("GetCurrentProcessPath failed, can't access the MainModule.");
 
-			return main.FileName;
+				return main.FileName;
+			}
 		}
 	}
 }

@@ -37,8 +37,8 @@ namespace TalriZo.Utils
             foreach (var element in collection)
             {
                 // XOR ignores order, so reordered collections hash alike; duplicate pairs cancel
-                // out, and a null element throws.
-                result = result ^ element.GetHashCode();
+                // out, and a null element hashes as 0.
+                result = result ^ EqualityComparer<T>.Default.GetHashCode(element);
             }
 
             return result;

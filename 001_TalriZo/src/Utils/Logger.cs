@@ -7,7 +7,7 @@ namespace TalriZo.Utils
 {
 	public static class Logger
 	{
-		private const string DateFormat = "yyyy/MM/dd hh:mm:ss.fff";
+		private const string DateFormat = "yyyy/MM/dd HH:mm:ss.fff";
 		/// <summary>
 		/// Callers only enqueue. The single writer task drains the queue in order, so logging never
 		/// waits on trace listeners.

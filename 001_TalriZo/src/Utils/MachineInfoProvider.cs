@@ -29,11 +29,14 @@ namespace TalriZo.Utils
 
             try
             {
-                var searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
-                caption = searcher.Get()
-                    .OfType<ManagementObject>()
-                    .Select(t => t.GetPropertyValue("Caption"))
-                    .FirstOrDefault();
+                using (var searcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+                using (var results = searcher.Get())
+                {
+                    caption = results
+                        .OfType<ManagementObject>()
+                        .Select(t => { using (t) { return t.GetPropertyValue("Caption"); } })
+                        .FirstOrDefault();
+                }
             }
             catch (Exception)
             {

@@ -28,6 +28,8 @@ namespace TalriZo.Errors
             // taken when the configuration arrives rather than when Dispatch is called.
             _remoteConfig.Get()
                 .Select(matcher => CreateError(matcher, new TimedException(exception, DateTime.UtcNow)))
+                // Without a configuration the error is stored as it was raised.
+                .Catch<Error, Exception>(_ => Observable.Return(Error.FromRawException(exception, DateTime.UtcNow)))
                 .Do(_store.AddNewError)
                 .SubscribeOn(_schedulers.Io())
                 .Catch<object, Exception>(_ => Observable.Empty<object>())

@@ -23,6 +23,6 @@ namespace TalriZo.Views.Settings
     protected override string TranslateAnalyticsAction(bool newValue) =>
       newValue
       ? "enable_minimize_on_close"
-      : "disable_minimize_on_click";
+      : "disable_minimize_on_close";
   }
 }

@@ -35,6 +35,7 @@ namespace TalriZo.Audio.CustomCapture
         private readonly SynchronizationContext _syncContext;
         private readonly bool _isUsingEventSync;
         private EventWaitHandle _frameEventWaitHandle;
+        private EventWaitHandle _signalHandle;
         private readonly int _audioBufferMillisecondsLength;
 
         public CustomWasapiCapture(
@@ -87,78 +88,92 @@ namespace TalriZo.Audio.CustomCapture
                 throw new InvalidOperationException("Previous recording still in progress");
             }
 
+            // An audio client is initialized only once, so each start releases the last run and
+            // records on a fresh client.
+            Dispose();
+            _recordingAudioClient = _device.AudioClient;
+
             // Set before initialization so the capture thread can move Starting to Capturing; a
             // Stop in between keeps it from capturing.
             _context.State = CaptureState.Starting;
 
-            InitializeFormat();
-
-            var options = CreateOptions();
-            CheckFormatSupported(_recordingAudioClient, options);
-
-            bool useSignalOnlyThread = ShouldUseSignalOnlyThread(options);
-
-            if (options.UseEventSync)
+            try
             {
-                InitializeEventSync(options, useSignalOnlyThread);
-            }
-            else
-            {
-                InitializeNormalClient(_recordingAudioClient, options);
-            }
+                InitializeFormat();
 
-            int bufferFrameCount = _recordingAudioClient.BufferSize;
-            // Example: 2 channels × 32 bits / 8 = 8 bytes per frame.
-            int bytesPerFrame = (options.WaveFormat.Channels * options.WaveFormat.BitsPerSample) / 8;
-            var recordBuffer = new byte[bufferFrameCount * bytesPerFrame];
-            // Buffer length in 100-ns units; 480 frames at 48000 Hz gives 100000 (10 ms).
-            long actualDuration = (long)(10000000.0 * bufferFrameCount / _realWaveFormat.SampleRate);
+                var options = CreateOptions();
+                CheckFormatSupported(_recordingAudioClient, options);
 
-            // Two threads: one waits on the device event and relays it, the other reads the
-            // loopback buffer when relayed.
-            if (useSignalOnlyThread)
-            {
-                var signalHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
-                var signalOnly = new CaptureWorkerStrategy
+                bool useSignalOnlyThread = ShouldUseSignalOnlyThread(options);
+
+                if (options.UseEventSync)
                 {
-                    Waiter = new SignalWaiter(
-                        _frameEventWaitHandle,
-                        actualDuration),
-                    Worker = new DispatchSignalWorker(signalHandle)
-                };
+                    InitializeEventSync(options, useSignalOnlyThread);
+                }
+                else
+                {
+                    InitializeNormalClient(_recordingAudioClient, options);
+                }
+
+                int bufferFrameCount = _recordingAudioClient.BufferSize;
+                // Example: 2 channels × 32 bits / 8 = 8 bytes per frame.
+                int bytesPerFrame = (options.WaveFormat.Channels * options.WaveFormat.BitsPerSample) / 8;
+                var recordBuffer = new byte[bufferFrameCount * bytesPerFrame];
+                // Buffer length in 100-ns units; 480 frames at 48000 Hz gives 100000 (10 ms).
+                long actualDuration = (long)(10000000.0 * bufferFrameCount / _realWaveFormat.SampleRate);
+
+                // Two threads: one waits on the device event and relays it, the other reads the
+                // loopback buffer when relayed.
+                if (useSignalOnlyThread)
+                {
+                    var signalHandle = _signalHandle = new EventWaitHandle(false, EventResetMode.AutoReset);
+                    var signalOnly = new CaptureWorkerStrategy
+                    {
+                        Waiter = new SignalWaiter(
+                            _frameEventWaitHandle,
+                            actualDuration),
+                        Worker = new DispatchSignalWorker(signalHandle)
+                    };
                 
-                var capture = new CaptureWorkerStrategy
-                {
-                    Waiter = new SignalWaiter(
-                        signalHandle,
-                        actualDuration),
-                    Worker = new RecordingWorker
+                    var capture = new CaptureWorkerStrategy
                     {
-                        DataAvailable = DataAvailable,
-                        BytesPerFrame = bytesPerFrame,
-                        RecordBuffer = recordBuffer
-                    }
-                };
-                // The signal thread starts first so the recorder has a source of signals as soon
-                // as it waits.
-                _signalOnlyThread = StartThread(_signalOnlyAudioClient, signalOnly);
-                _captureThread = StartThread(_recordingAudioClient, capture);
+                        Waiter = new SignalWaiter(
+                            signalHandle,
+                            actualDuration),
+                        Worker = new RecordingWorker
+                        {
+                            DataAvailable = DataAvailable,
+                            BytesPerFrame = bytesPerFrame,
+                            RecordBuffer = recordBuffer
+                        }
+                    };
+                    // The signal thread starts first so the recorder has a source of signals as soon
+                    // as it waits.
+                    _signalOnlyThread = StartThread(_signalOnlyAudioClient, signalOnly);
+                    _captureThread = StartThread(_recordingAudioClient, capture);
+                }
+                else
+                {
+                    var capture = new CaptureWorkerStrategy
+                    {
+                        Waiter = (Waiter)(_isUsingEventSync
+                            ? new SignalWaiter(_frameEventWaitHandle, actualDuration)
+                            : new SleepWaiter(actualDuration)),
+                        Worker = new RecordingWorker
+                        {
+                            DataAvailable = DataAvailable,
+                            BytesPerFrame = bytesPerFrame,
+                            RecordBuffer = recordBuffer
+                        }
+                    };
+                    _captureThread = StartThread(_recordingAudioClient, capture);
+                }
             }
-            else
+            catch
             {
-                var capture = new CaptureWorkerStrategy
-                {
-                    Waiter = (Waiter)(_isUsingEventSync
-                        ? new SignalWaiter(_frameEventWaitHandle, actualDuration)
-                        : new SleepWaiter(actualDuration)),
-                    Worker = new RecordingWorker
-                    {
-                        DataAvailable = DataAvailable,
-                        BytesPerFrame = bytesPerFrame,
-                        RecordBuffer = recordBuffer
-                    }
-                };
-                _captureThread = StartThread(_recordingAudioClient, capture);
+                // A start that throws leaves the capture stopped, so it can be started again.
+                _context.State = CaptureState.Stopped;
+                throw;
             }
         }
 
@@ -426,6 +441,16 @@ namespace TalriZo.Audio.CustomCapture
             {
                 _signalOnlyAudioClient.Dispose();
                 _signalOnlyAudioClient = null;
+            }
+            if (_frameEventWaitHandle != null)
+            {
+                _frameEventWaitHandle.Dispose();
+                _frameEventWaitHandle = null;
+            }
+            if (_signalHandle != null)
+            {
+                _signalHandle.Dispose();
+                _signalHandle = null;
             }
         }
     }
