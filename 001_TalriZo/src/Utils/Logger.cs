@@ -97,7 +97,7 @@ namespace TalriZo.Utils
 		{
 			// Every level throws until Initialize has been called.
 			AssertInitialized();
-			// Produces "[yyyy/MM/dd hh:mm:ss.fff][I]message", with no space before the message.
+			// Produces "[yyyy/MM/dd HH:mm:ss.fff][I]message", with no space before the message.
 			Queue.Add("[" + GetFormattedDate() + "]" + "[" + level + "]" + message);
 		}
 
