@@ -32,8 +32,7 @@ namespace TalriZo.Rx
 
 			// Each call without options creates a new EventLoopScheduler, so each caller gets its
 			// own thread.
-			IScheduler scheduler = new EventLoopScheduler();
-			return scheduler;
+			return new EventLoopScheduler();
 		}
 
 		public IScheduler MainThread()

@@ -22,9 +22,8 @@ namespace TalriZo.Utils
 		/// <returns>string that represent Version</returns>
 		public static string GetSemVer()
 		{
-			var versionObj = Assembly.GetEntryAssembly().GetName().Version;
-			string version = $"{versionObj.Major}.{versionObj.Minor}.{versionObj.Build}";
-			return version;
+			var version = Assembly.GetEntryAssembly().GetName().Version;
+			return $"{version.Major}.{version.Minor}.{version.Build}";
 		}
 
 		/// <summary>

@@ -32,7 +32,7 @@ namespace TalriZo.Utils
                 throw new ArgumentNullException(nameof(collection));
             }
             
-            var result = default(int);
+            var result = 0;
 
             foreach (var element in collection)
             {

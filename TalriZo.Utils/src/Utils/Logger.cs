@@ -32,7 +32,7 @@ namespace TalriZo.Utils
 
 		private static void StartWriterTask()
 		{
-			var task = Task.Run(() =>
+			Task.Run(() =>
 			{
 				while (true)
 				{
