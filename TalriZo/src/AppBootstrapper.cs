@@ -129,7 +129,7 @@ namespace TalriZo
             // assembly-qualified name. For example, TalriZo.Views.Main.MainVM becomes
             // TalriZo.Views.Main.MainView. Type.GetType returns null when no such type
             // exists.
-            ViewLocator.LocateTypeForModelType = (type, o, arg3) => Type.GetType(Regex.Replace(type.AssemblyQualifiedName, "VM,", "View,"));
+            ViewLocator.LocateTypeForModelType = (type, displayLocation, context) => Type.GetType(Regex.Replace(type.AssemblyQualifiedName, "VM,", "View,"));
         }
 
         private void SetupDependencyInjection()
@@ -260,8 +260,7 @@ namespace TalriZo
             //logic
             container.Register<ISchedulers>(() => new DefaultSchedulers(app.Dispatcher), Lifestyle.Singleton);
             container.Register<NetworkInfoProvider>(Lifestyle.Singleton);
-            // These two port numbers are passed to AppConfig. The 59100 to 59200 spacing suggests
-            // a range or a pair of ports.
+            // The main port (phones connect and stream on it) and the discovery broadcast port.
             container.Register<IAppConfig>(() => new AppConfig(59100, 59200), Lifestyle.Singleton);
             container.Register<IServerBroadcaster, ServerBroadcaster>(Lifestyle.Singleton);
             container.Register<IThreadPrioritizer, ThreadPrioritizer>(Lifestyle.Singleton);
@@ -383,7 +382,7 @@ namespace TalriZo
             
             //startup
             container.Register<WindowsStartup>(
-                () => new WindowsStartup("AudioRelay", AppUtils.GetCurrentProcessPath()),
+                () => new WindowsStartup(StartupConstants.WindowsStartupRegistryName, AppUtils.GetCurrentProcessPath()),
                 Lifestyle.Singleton);
             // Restarting needs the second process to start while this one is still shutting down,
             // so shutdown goes through StartShutdown, which releases the single-instance mutex.
@@ -417,8 +416,8 @@ namespace TalriZo
 
         private static bool ShouldStartMinimized(StartupEventArgs e)
         {
-            // The "-minimized" flag is matched case-insensitively against every argument.
-            return e.Args.Contains("-minimized", StringComparer.InvariantCultureIgnoreCase);
+            // The minimized flag is matched case-insensitively against every argument.
+            return e.Args.Contains(StartupConstants.MinimizedArgument, StringComparer.InvariantCultureIgnoreCase);
         }
 
         private void DisplayRootView(bool isMinimized)

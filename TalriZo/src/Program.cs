@@ -84,7 +84,7 @@ namespace TalriZo
                 return false;
             }
 
-            return WindowsInterop.BringWindowToFront(otherProc, "AudioRelay (Legacy)");
+            return WindowsInterop.BringWindowToFront(otherProc, AppUtils.WindowTitle);
         }
 
         private static Process? FindTheOtherAudioRelayProcess()
