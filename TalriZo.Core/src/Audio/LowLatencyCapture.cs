@@ -9,17 +9,17 @@ namespace TalriZo.Audio
     /// </summary>
     public class LowLatencyCapture : CustomWasapiCapture
     {
-        private readonly AudioClientStreamFlags _flag;
+        private readonly AudioClientStreamFlags _streamFlags;
 
-        public LowLatencyCapture(MMDevice device, AudioClientStreamFlags flag, bool useEventSync, int audioBufferInMilliseconds, WaveFormat suggestedFormat)
+        public LowLatencyCapture(MMDevice device, AudioClientStreamFlags streamFlags, bool useEventSync, int audioBufferInMilliseconds, WaveFormat suggestedFormat)
             : base(device, useEventSync, audioBufferInMilliseconds, suggestedFormat)
         {
-            _flag = flag;
+            _streamFlags = streamFlags;
         }
 
         protected override AudioClientStreamFlags GetAudioClientStreamFlags()
         {
-            return _flag;
+            return _streamFlags;
         }
     }
 }

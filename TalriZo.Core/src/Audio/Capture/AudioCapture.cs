@@ -78,7 +78,7 @@ namespace TalriZo.Audio.Capture
         {
             // The device buffer is copied into a pooled array sized to the recorded bytes, because
             // the segment passed on must not share the device buffer.
-            var audioBuffer = TalriZo.Utils.Arrays.ArrayPool.Get(args.BytesRecorded);
+            var audioBuffer = ArrayPool.Get(args.BytesRecorded);
             Buffer.BlockCopy(args.Buffer, 0, audioBuffer, 0, args.BytesRecorded);
 
             observer.OnNext(new ArraySegment<byte>(audioBuffer, 0, args.BytesRecorded));
@@ -116,7 +116,7 @@ namespace TalriZo.Audio.Capture
             }
             catch (Exception ex)
             {
-                TalriZo.Utils.Analytics.SendException(ex, null, false);
+                Analytics.SendException(ex, null, false);
             }
         }
     }

@@ -10,9 +10,9 @@ namespace TalriZo.Audio.Capture
     public class AudioCaptureFactory
     {
         private readonly AudioCaptureLatencyStore _store;
-        private readonly TalriZo.Settings.IAppSettings _appSettings;
+        private readonly IAppSettings _appSettings;
         
-        public AudioCaptureFactory(AudioCaptureLatencyStore store, TalriZo.Settings.IAppSettings appSettings)
+        public AudioCaptureFactory(AudioCaptureLatencyStore store, IAppSettings appSettings)
         {
             _store = store ?? throw new ArgumentNullException(nameof(store));
             _appSettings = appSettings ?? throw new ArgumentNullException(nameof(appSettings));

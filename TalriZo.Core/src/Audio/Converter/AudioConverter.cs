@@ -28,8 +28,8 @@ namespace TalriZo.Audio.Converter
 
         public AudioConverter(WaveFormat inputFormat, WaveFormat targetFormat)
         {
-            _inputFormat = inputFormat ?? throw new ArgumentNullException("inputFormat");
-            _targetFormat = targetFormat ?? throw new ArgumentNullException("targetFormat");
+            _inputFormat = inputFormat ?? throw new ArgumentNullException(nameof(inputFormat));
+            _targetFormat = targetFormat ?? throw new ArgumentNullException(nameof(targetFormat));
         }
 
         public IReadOnlyCollection<ArraySegment<byte>> Convert(ArraySegment<byte> segment)
@@ -77,7 +77,7 @@ namespace TalriZo.Audio.Converter
         {
             if (inputStream == null)
             {
-                throw new ArgumentNullException("inputStream");
+                throw new ArgumentNullException(nameof(inputStream));
             }
             // Every stage is kept so Dispose can release the whole chain.
             var streams = new List<Stream> { inputStream };
@@ -123,22 +123,20 @@ namespace TalriZo.Audio.Converter
             return convertedStream;
         }
 
-        private WaveStream CreateMultiplexingWaveProvider(WaveStream convertedStream)
+        private WaveStream CreateMultiplexingWaveProvider(WaveStream sourceStream)
         {
-            convertedStream = new WaveProviderToWaveStream(
+            return new WaveProviderToWaveStream(
                 new MultiplexingWaveProvider(
-                    new[] { convertedStream },
+                    new[] { sourceStream },
                     _targetFormat.Channels));
-            return convertedStream;
         }
 
-        private WaveStream CreateMediaFoundationResampler(WaveStream convertedStream)
+        private WaveStream CreateMediaFoundationResampler(WaveStream sourceStream)
         {
-            convertedStream = new WaveProviderToWaveStream(
+            return new WaveProviderToWaveStream(
                 new MediaFoundationResampler(
-                    convertedStream,
-                    new WaveFormat(convertedStream.WaveFormat.SampleRate, convertedStream.WaveFormat.BitsPerSample, _targetFormat.Channels)));
-            return convertedStream;
+                    sourceStream,
+                    new WaveFormat(sourceStream.WaveFormat.SampleRate, sourceStream.WaveFormat.BitsPerSample, _targetFormat.Channels)));
         }
 
         private void WriteToInputStream(ArraySegment<byte> segment)

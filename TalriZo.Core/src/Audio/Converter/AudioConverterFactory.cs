@@ -17,7 +17,7 @@ namespace TalriZo.Audio.Converter
         {
             if (config == null)
             {
-                throw new ArgumentNullException("config");
+                throw new ArgumentNullException(nameof(config));
             }
             return new WaveFormat(config.SampleRate, config.Bits, config.Channels);
         }

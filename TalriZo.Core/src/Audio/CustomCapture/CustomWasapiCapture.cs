@@ -11,6 +11,7 @@ namespace TalriZo.Audio.CustomCapture
     using TalriZo.Audio.CustomCapture.Internals;
     using TalriZo.Audio.CustomCapture.Internals.Waiter;
     using TalriZo.Audio.CustomCapture.Internals.Worker;
+    using TalriZo.Audio.Wasapi;
     using TalriZo.Threads;
     using TalriZo.Utils;
 
@@ -120,7 +121,7 @@ namespace TalriZo.Audio.CustomCapture
                 int bytesPerFrame = (options.WaveFormat.Channels * options.WaveFormat.BitsPerSample) / 8;
                 var recordBuffer = new byte[bufferFrameCount * bytesPerFrame];
                 // Buffer length in 100-ns units; 480 frames at 48000 Hz gives 100000 (10 ms).
-                long actualDuration = (long)(10000000.0 * bufferFrameCount / _realWaveFormat.SampleRate);
+                long actualDuration = WasapiCaptureConstants.RefTimesPerSec * bufferFrameCount / _realWaveFormat.SampleRate;
 
                 // Two threads: one waits on the device event and relays it, the other reads the
                 // loopback buffer when relayed.
@@ -156,9 +157,9 @@ namespace TalriZo.Audio.CustomCapture
                 {
                     var capture = new CaptureWorkerStrategy
                     {
-                        Waiter = (Waiter)(_isUsingEventSync
+                        Waiter = _isUsingEventSync
                             ? new SignalWaiter(_frameEventWaitHandle, actualDuration)
-                            : new SleepWaiter(actualDuration)),
+                            : new SleepWaiter(actualDuration),
                         Worker = new RecordingWorker
                         {
                             DataAvailable = DataAvailable,
@@ -250,11 +251,11 @@ namespace TalriZo.Audio.CustomCapture
         private static void InitializeNormalClient(AudioClient client, InitializationOptions options)
         {
             // Milliseconds to 100-ns units: 20 ms becomes 200000.
-            var durationInSeconds = 10000L * options.AudioBufferMillisecondsLength;
+            var bufferDuration = WasapiCaptureConstants.RefTimesPerMs * options.AudioBufferMillisecondsLength;
             client.Initialize(
                 options.ShareMode,
                 options.Flags,
-                durationInSeconds,
+                bufferDuration,
                 0,
                 options.WaveFormat,
                 Guid.Empty);
@@ -265,16 +266,16 @@ namespace TalriZo.Audio.CustomCapture
             InitializationOptions options,
             AudioClientStreamFlags flags)
         {
-            var durationInSeconds = 10000L * options.AudioBufferMillisecondsLength;
+            var bufferDuration = WasapiCaptureConstants.RefTimesPerMs * options.AudioBufferMillisecondsLength;
             // In shared mode the periodicity must be 0; exclusive mode passes the buffer duration
             // as the period too.
             if (options.ShareMode == AudioClientShareMode.Shared)
             {
-                client.Initialize(options.ShareMode, flags, durationInSeconds, 0, options.WaveFormat, Guid.Empty);
+                client.Initialize(options.ShareMode, flags, bufferDuration, 0, options.WaveFormat, Guid.Empty);
             }
             else
             {
-                client.Initialize(options.ShareMode, flags, durationInSeconds, durationInSeconds, options.WaveFormat, Guid.Empty);
+                client.Initialize(options.ShareMode, flags, bufferDuration, bufferDuration, options.WaveFormat, Guid.Empty);
             }
             var handle = new EventWaitHandle(false, EventResetMode.AutoReset);
             // The client signals this handle whenever a buffer is ready.
@@ -298,8 +299,8 @@ namespace TalriZo.Audio.CustomCapture
 
                 // Loopback is removed for the signal client, which gets only the event flag plus
                 // the other option flags.
-                var additionalFlags = AudioClientStreamFlags.EventCallback | options.Flags & ~AudioClientStreamFlags.Loopback;
-                _frameEventWaitHandle = InitializeEventSyncClient(_signalOnlyAudioClient, options, additionalFlags);
+                var signalClientFlags = AudioClientStreamFlags.EventCallback | options.Flags & ~AudioClientStreamFlags.Loopback;
+                _frameEventWaitHandle = InitializeEventSyncClient(_signalOnlyAudioClient, options, signalClientFlags);
             }
             else
             {
@@ -322,9 +323,9 @@ namespace TalriZo.Audio.CustomCapture
             }
 
             // True only when the flags hold nothing beyond Loopback.
-            bool isUsingConfirmation = (options.Flags | AudioClientStreamFlags.Loopback) ==
+            bool hasOnlyLoopbackFlag = (options.Flags | AudioClientStreamFlags.Loopback) ==
                                        AudioClientStreamFlags.Loopback;
-            return options.UseEventSync && isUsingConfirmation;
+            return options.UseEventSync && hasOnlyLoopbackFlag;
         }
 
         private static bool IsWindows10OrMore()

@@ -17,7 +17,7 @@ namespace TalriZo.Audio.Encoder
         {
             if (config == null)
             {
-                throw new ArgumentNullException("config");
+                throw new ArgumentNullException(nameof(config));
             }
 
             if (config.IsCompressionActivated())

@@ -17,7 +17,7 @@ namespace TalriZo.Audio.Encoder
 
         public OpusEncoderAdaptor(OpusEncoder opusEncoder)
         {
-            _opusEncoder = opusEncoder ?? throw new ArgumentNullException("opusEncoder");
+            _opusEncoder = opusEncoder ?? throw new ArgumentNullException(nameof(opusEncoder));
 
             // Pool sized for exactly one frame length, so buffered chunks can be returned and
             // reused.
@@ -34,8 +34,7 @@ namespace TalriZo.Audio.Encoder
                 // The frame buffer goes back to the pool right after encoding; the encoded output
                 // lives in a separate array.
                 _customArrayPool.Return(segment.Array);
-                var toReturn = new ArraySegment<byte>(outputBuffer, 0, length);
-                yield return toReturn;
+                yield return new ArraySegment<byte>(outputBuffer, 0, length);
             }
 
             // Runs only once the caller has enumerated every frame; stopping early leaves the
@@ -57,9 +56,9 @@ namespace TalriZo.Audio.Encoder
         private int GetFrameSize()
         {
             // 20 ms frames; at 48000 Hz that is 48 samples per ms × 20 = 960 samples per channel.
-            const int opusFrameSize = 20;
-            var opusFrameSamplingRate = _opusEncoder.InputSamplingRate / 1000;
-            return opusFrameSize * opusFrameSamplingRate;
+            const int frameDurationMs = 20;
+            var samplesPerMs = _opusEncoder.InputSamplingRate / 1000;
+            return frameDurationMs * samplesPerMs;
         }
     }
 }

@@ -33,15 +33,14 @@ namespace TalriZo.Audio.IO
 
         private static string GetFullPath(WaveFormat format, string prefix)
         {
-            var waveInputName = string.Format(
+            var fileName = string.Format(
                 "{0}-{1}hz-{2}ch-{3}-{4}bits.wav", 
                 prefix, 
                 format.SampleRate, 
                 format.Channels, 
                 format.Encoding,
                 format.BitsPerSample);
-            var fullPath = Path.Combine(_outputFolder, waveInputName);
-            return fullPath;
+            return Path.Combine(_outputFolder, fileName);
         }
 
         private static WavFileWriter GetWriter(WaveFormat format, string prefix)

@@ -2,6 +2,7 @@ namespace TalriZo.Audio.CustomCapture.Internals.Waiter
 {
     using System;
     using System.Threading;
+    using TalriZo.Audio.Wasapi;
 
     internal class SignalWaiter : Waiter
     {
@@ -10,9 +11,9 @@ namespace TalriZo.Audio.CustomCapture.Internals.Waiter
 
         public SignalWaiter(EventWaitHandle handle, long actualDuration)
         {
-            _handle = handle ?? throw new ArgumentNullException("handle");
+            _handle = handle ?? throw new ArgumentNullException(nameof(handle));
             // Timeout is three buffer lengths in ms; a 10 ms buffer gives 30 ms.
-            _waitTimeoutInMs = (int)(actualDuration * 3 / 10000);
+            _waitTimeoutInMs = (int)(actualDuration * 3 / WasapiCaptureConstants.RefTimesPerMs);
         }
 
         public override bool Wait()

@@ -1,6 +1,7 @@
 namespace TalriZo.Audio.CustomCapture.Internals.Waiter
 {
     using System.Threading;
+    using TalriZo.Audio.Wasapi;
 
     internal class SleepWaiter : Waiter
     {
@@ -9,7 +10,7 @@ namespace TalriZo.Audio.CustomCapture.Internals.Waiter
         public SleepWaiter(long actualDuration)
         {
             // Sleeps half a buffer length; a 10 ms buffer gives 5 ms.
-            _sleepInMs = (int)(actualDuration / 10000 / 2);
+            _sleepInMs = (int)(actualDuration / WasapiCaptureConstants.RefTimesPerMs / 2);
         }
 
         public override bool Wait()

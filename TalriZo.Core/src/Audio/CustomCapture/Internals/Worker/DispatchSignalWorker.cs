@@ -10,16 +10,16 @@ namespace TalriZo.Audio.CustomCapture.Internals.Worker
     /// </summary>
     internal class DispatchSignalWorker : CaptureWorker
     {
-        private readonly EventWaitHandle signalHandle;
+        private readonly EventWaitHandle _signalHandle;
 
-        public DispatchSignalWorker(EventWaitHandle signalOnHandle)
+        public DispatchSignalWorker(EventWaitHandle signalHandle)
         {
-            signalHandle = signalOnHandle ?? throw new ArgumentNullException("signalOnHandle");
+            _signalHandle = signalHandle ?? throw new ArgumentNullException(nameof(signalHandle));
         }
 
         public override void Work(AudioClient audioClient)
         {
-            signalHandle.Set();
+            _signalHandle.Set();
         }
     }
 }
