@@ -10,7 +10,7 @@ namespace TalriZo.Network.Payload
     /// </summary>
     public class PacketCache
     {
-        private const int MaxCount = 500;
+        private const int TrimCount = 500;
 
         private readonly LinkedList<StreamData> _packets = new LinkedList<StreamData>();
 
@@ -44,7 +44,7 @@ namespace TalriZo.Network.Payload
                 // The count may reach 1001. The 500 oldest are then dropped, leaving 501.
                 if (_packets.Count > 1000)
                 {
-                    for (int i = 0; i < MaxCount; i++)
+                    for (int i = 0; i < TrimCount; i++)
                     {
                         _packets.RemoveLast();
                     }

@@ -42,7 +42,7 @@ namespace TalriZo.Network.Payload
             var data = new StreamData
             {
                 Tick = _payloadTickTracker.Generate(),
-                TimestampMs = (long)TimeUtils.ElapsedMsSinceEpoch,
+                TimestampMs = TimeUtils.ElapsedMsSinceEpoch,
                 Payload = ByteString.CopyFrom(formattedPayload.Array, 0, formattedPayload.Count),
                 PayloadSize = formattedPayload.Count
             };

@@ -66,7 +66,7 @@ namespace TalriZo.Network.Messages.Handlers
 
         private static void OnMessageHandlerError(Exception ex)
         {
-            TalriZo.Utils.Analytics.SendEvent("errors", "message_handler_failed", ex.Message);
+            Analytics.SendEvent("errors", "message_handler_failed", ex.Message);
         }
     }
 }

@@ -31,8 +31,8 @@ namespace TalriZo.Network.Messages.Handlers
                 }
                 catch (Exception e)
                 {
-                    TalriZo.Utils.Analytics.SendEvent("error", "failed_to_simulate_media_key");
-                    TalriZo.Utils.Analytics.SendException(e);
+                    Analytics.SendEvent("error", "failed_to_simulate_media_key");
+                    Analytics.SendException(e);
                 }
 
                 return Observable.Empty<Unit>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
@@ -41,13 +42,13 @@ namespace TalriZo.Network.Messages.Handlers
         /// <summary>
         /// Only render (output) devices are kept, so capture devices are never muted.
         /// </summary>
-        private System.Collections.Generic.IReadOnlyCollection<SourceDevice> IgnoreMicrophones(System.Collections.Generic.IEnumerable<SourceDevice> readOnlyCollection)
+        private IReadOnlyCollection<SourceDevice> IgnoreMicrophones(IEnumerable<SourceDevice> devices)
         {
-            return readOnlyCollection.Where(t => t.DataFlow == DataFlow.Render)
-                                     .ToList();
+            return devices.Where(t => t.DataFlow == DataFlow.Render)
+                          .ToList();
         }
 
-        private void MuteOrUnMute(System.Collections.Generic.IReadOnlyCollection<SourceDevice> devices, MuteDesktopMessage muteDesktop)
+        private void MuteOrUnMute(IReadOnlyCollection<SourceDevice> devices, MuteDesktopMessage muteDesktop)
         {
             // GetDevices runs outside the try. An unknown target throws there and fails the
             // handler, while errors on single devices are caught below.
@@ -67,14 +68,14 @@ namespace TalriZo.Network.Messages.Handlers
                 }
                 catch (Exception e)
                 {
-                    TalriZo.Utils.Analytics.SendEvent("errors", "failed_to_mute_unmute", e.Message);
-                    TalriZo.Utils.Analytics.SendException(e);
+                    Analytics.SendEvent("errors", "failed_to_mute_unmute", e.Message);
+                    Analytics.SendException(e);
                 }
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<SourceDevice> GetDevices(System.Collections.Generic.IEnumerable<SourceDevice> devices,
-                                                                                       MuteDesktopMessage muteDesktop)
+        private static IEnumerable<SourceDevice> GetDevices(IEnumerable<SourceDevice> devices,
+                                                            MuteDesktopMessage muteDesktop)
         {
             switch (muteDesktop.DeviceTarget)
             {

@@ -54,7 +54,7 @@ namespace TalriZo.Network.Messages.Handlers
                     Data = new StreamData(data)
                     {
                         IsRetransmission = true,
-                        RestransmissionTimestampMs = (long)TimeUtils.ElapsedMsSinceEpoch
+                        RestransmissionTimestampMs = TimeUtils.ElapsedMsSinceEpoch
                     }
                 }
             };
