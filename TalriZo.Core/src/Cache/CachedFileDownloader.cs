@@ -39,7 +39,7 @@ namespace TalriZo.Cache
             // straight away.
             return Observable
                 .Start(() => ShouldDownload(sourceUrl, targetPath))
-                .SelectMany(shouldUpdate => shouldUpdate
+                .SelectMany(shouldDownload => shouldDownload
                     ? TryUpdateCache(sourceUrl, targetPath)
                     : Observable.Return(Unit.Default));
         }

@@ -45,10 +45,10 @@ namespace TalriZo.Common
                 // PublishLast starts the work once, at Connect, and replays the final value to
                 // every later subscriber. Callers within the cache window therefore share one
                 // download and read.
-                var subject = CreateObservable().PublishLast();
-                var disposable = subject.Connect();
+                var published = CreateObservable().PublishLast();
+                var connection = published.Connect();
 
-                cached = subject;
+                cached = published;
 
                 // The sliding window restarts whenever the entry is read. On expiry the connection
                 // is disposed, and the next Get starts a fresh download check.
@@ -57,7 +57,7 @@ namespace TalriZo.Common
                     SlidingExpiration = RemoteConfigConstants.ConfigCacheTime,
                     RemovedCallback = (CacheEntryRemovedArguments args) =>
                     {
-                        disposable.Dispose();
+                        connection.Dispose();
                     }
                 });
 

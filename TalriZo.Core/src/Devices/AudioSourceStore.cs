@@ -90,9 +90,9 @@ namespace TalriZo.Devices
                 {
                     // The list holds render endpoints followed by capture endpoints, active ones
                     // only.
-                    var inputDevices = _enumerator.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active);
-                    var outputDevices = _enumerator.EnumerateAudioEndPoints(DataFlow.Capture, DeviceState.Active);
-                    return Enumerable.Concat(inputDevices, outputDevices);
+                    var renderDevices = _enumerator.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active);
+                    var captureDevices = _enumerator.EnumerateAudioEndPoints(DataFlow.Capture, DeviceState.Active);
+                    return Enumerable.Concat(renderDevices, captureDevices);
                 }
             );
         }

@@ -6,12 +6,12 @@ namespace TalriZo.Devices
 
     public class SourceSelectionStore
     {
-        private readonly AudioSourceStore _devices;
+        private readonly AudioSourceStore _audioSourceStore;
         private readonly ISourceSelectionPersistence _persistence;
 
-        public SourceSelectionStore(AudioSourceStore devices, ISourceSelectionPersistence persistence)
+        public SourceSelectionStore(AudioSourceStore audioSourceStore, ISourceSelectionPersistence persistence)
         {
-            _devices = devices;
+            _audioSourceStore = audioSourceStore;
             _persistence = persistence;
         }
 
@@ -21,7 +21,7 @@ namespace TalriZo.Devices
         /// </summary>
         public IObservable<SourceSelectionResult> SelectionStream()
         {
-            var devices = _devices.FindAllStream().Select(t => t.ToArray());
+            var devices = _audioSourceStore.FindAllStream().Select(t => t.ToArray());
 
             return _persistence.UserSelectionStream()
                 .CombineLatest(devices, (userSelection, allDevices) =>

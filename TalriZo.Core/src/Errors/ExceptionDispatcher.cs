@@ -27,18 +27,18 @@ namespace TalriZo.Errors
             // Matching is done against the current remote configuration, and the time stamp is
             // taken when the configuration arrives rather than when Dispatch is called.
             _remoteConfig.Get()
-                .Select(matcher => CreateError(matcher, new TimedException(exception, DateTime.UtcNow)))
+                .Select(matchers => CreateError(matchers, new TimedException(exception, DateTime.UtcNow)))
                 // Without a configuration the error is stored as it was raised.
                 .Catch<Error, Exception>(_ => Observable.Return(Error.FromRawException(exception, DateTime.UtcNow)))
                 .Do(_store.AddNewError)
                 .SubscribeOn(_schedulers.Io())
-                .Catch<object, Exception>(_ => Observable.Empty<object>())
+                .Catch<Error, Exception>(_ => Observable.Empty<Error>())
                 .Subscribe();
         }
 
-        private static Error CreateError(ErrorDescriptionMatcherCollection collection, TimedException timedException)
+        private static Error CreateError(ErrorDescriptionMatcherCollection matchers, TimedException timedException)
         {
-            var description = collection.FindDescription(timedException.Exception);
+            var description = matchers.FindDescription(timedException.Exception);
             if (description != null)
             {
                 return new Error(description, timedException.Exception, timedException.OccurrenceTimeUtc);

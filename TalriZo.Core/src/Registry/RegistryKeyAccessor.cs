@@ -11,7 +11,7 @@ namespace TalriZo.Registry
 
         public RegistryKeyAccessor(RegistryKeyScope scope, string keyPath)
         {
-            if (string.IsNullOrWhiteSpace(keyPath)) throw new ArgumentException("Value cannot be null or whitespace.", "keyPath");
+            if (string.IsNullOrWhiteSpace(keyPath)) throw new ArgumentException("Value cannot be null or whitespace.", nameof(keyPath));
 
             _scope = scope;
             _keyPath = keyPath;

@@ -5,11 +5,11 @@ namespace TalriZo.Registry
         /// <summary>
         /// Each value under this key names a program that Windows starts when the user signs in.
         /// </summary>
-        const string RegistryKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+        const string RunKeyPath = @"Software\Microsoft\Windows\CurrentVersion\Run";
 
         public static RegistryKeyAccessor GetStartupKey()
         {
-            return new RegistryKeyAccessor(RegistryKeyScope.User, RegistryKey);
+            return new RegistryKeyAccessor(RegistryKeyScope.User, RunKeyPath);
         }
     }
 }
