@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TalriZo.Startup;
 
 namespace TalriZo.Views.LifeCycle
 {
@@ -19,7 +20,7 @@ namespace TalriZo.Views.LifeCycle
 
             // The match is on the whole argument, ignoring case, so a value like
             // "--show-firewall=1" does not match.
-            if (arguments.Contains("--show-firewall", StringComparer.InvariantCultureIgnoreCase))
+            if (arguments.Contains(StartupConstants.ShowFirewallPage, StringComparer.InvariantCultureIgnoreCase))
             {
                 actions.Add(new ShowFirewallScreenAction());
             }

@@ -81,14 +81,14 @@ namespace TalriZo.Views.Main
         /// </summary>
         public override bool Set <T>(ref T oldValue, T newValue, [CallerMemberName] string propertyName = null)
         {
-            bool ret = base.Set(ref oldValue, newValue, propertyName);
-            if (ret)
+            bool changed = base.Set(ref oldValue, newValue, propertyName);
+            if (changed)
             {
                 NotifyOfPropertyChange(nameof(DeviceStatus));
                 NotifyOfPropertyChange(nameof(Color));
             }
 
-            return ret;
+            return changed;
         }
     }
 }

@@ -14,13 +14,13 @@ namespace TalriZo.Views.Main {
         private readonly ISchedulers _schedulers;
         private readonly IDisposable _disposable;
 
-        public ObservableValue<int> Minimum { get; } = new ObservableValue<int>(null);
+        public ObservableValue<int> Minimum { get; } = new ObservableValue<int>();
 
-        public ObservableValue<int> Maximum { get; } = new ObservableValue<int>(null);
+        public ObservableValue<int> Maximum { get; } = new ObservableValue<int>();
 
-        public ObservableValue<int> Value { get; } = new ObservableValue<int>(null);
+        public ObservableValue<int> Value { get; } = new ObservableValue<int>();
 
-        public ObservableValue<bool> HasValue { get; } = new ObservableValue<bool>(null);
+        public ObservableValue<bool> HasValue { get; } = new ObservableValue<bool>();
 
         public SessionControllerVM(Session session, AndroidVolumeController androidVolumeController, ISchedulers schedulers) {
             _session = session ?? throw new ArgumentNullException(nameof(session));

@@ -14,7 +14,7 @@ namespace TalriZo.Views.Settings
     private readonly ISnackbarMessageQueue _snackbarMessageQueue;
     private readonly ISchedulers _schedulers;
 
-    public override string Title { get; } = $"Launch on startup";
+    public override string Title { get; } = "Launch on startup";
     public override string Subtitle { get; } = "Automatically open AudioRelay on computer startup";
 
     public LaunchOnStartupSettingsItemVM(StartupSettingsStore startupSettingsStore,

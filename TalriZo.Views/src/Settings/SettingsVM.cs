@@ -38,9 +38,9 @@ namespace TalriZo.Views.Settings
     {
       var compositeDisposable = new CompositeDisposable();
         
-      foreach (var disposable in _childrenToInitialize)
+      foreach (var child in _childrenToInitialize)
       {
-        disposable.OnChildInitialize().AddTo(compositeDisposable);
+        child.OnChildInitialize().AddTo(compositeDisposable);
       }
 
       return compositeDisposable;

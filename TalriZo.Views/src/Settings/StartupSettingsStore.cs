@@ -61,7 +61,7 @@ namespace TalriZo.Views.Settings
     private StartupSettingsState GetState()
     {
       return new StartupSettingsState(_startup.IsLaunchedOnStartup(),
-        _startup.IsLaunchedOnStartupWithArguments("-minimized"));
+        _startup.IsLaunchedOnStartupWithArguments(StartupConstants.MinimizedArgument));
     }
 
     public IObservable<object> ChangeSettings(StartupSettingsState targetState)
@@ -90,7 +90,7 @@ namespace TalriZo.Views.Settings
 
     private void EnableStartup(bool minimized)
     {
-      _startup.LaunchOnStartup(minimized ? "-minimized" : null);
+      _startup.LaunchOnStartup(minimized ? StartupConstants.MinimizedArgument : null);
     }
 
     private void DisableStartup()

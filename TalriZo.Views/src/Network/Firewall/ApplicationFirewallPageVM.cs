@@ -9,6 +9,7 @@ using TalriZo.Common;
 using TalriZo.Firewall;
 using TalriZo.LifeCycle;
 using TalriZo.Rx;
+using TalriZo.Startup;
 using TalriZo.UAC;
 using TalriZo.Utils;
 using TalriZo.Views.Common;
@@ -26,7 +27,7 @@ namespace TalriZo.Views.Network.Firewall
 	/// </summary>
 	public class ApplicationFirewallPageVM : ScreenBase, IPage
 	{
-		private readonly TalriZo.Firewall.ApplicationFirewall _firewall;
+		private readonly ApplicationFirewall _firewall;
 		private readonly RestartRequester _restartRequester;
 		private readonly Elevation _elevation;
 		private readonly IPageNavigator _navigator;
@@ -49,7 +50,7 @@ namespace TalriZo.Views.Network.Firewall
 		public ObservableValue<bool> ShouldApplyToPrivateProfile { get; } = new ObservableValue<bool>(true);
 		public ObservableValue<bool> HasAdminRights { get; } = new ObservableValue<bool>(false);
 
-		public ApplicationFirewallPageVM(TalriZo.Firewall.ApplicationFirewall firewall, RestartRequester restartRequester, Elevation elevation, IPageNavigator navigator, ISchedulers schedulers)
+		public ApplicationFirewallPageVM(ApplicationFirewall firewall, RestartRequester restartRequester, Elevation elevation, IPageNavigator navigator, ISchedulers schedulers)
 		{
 			_firewall = firewall ?? throw new ArgumentNullException(nameof(firewall));
 			_navigator = navigator ?? throw new ArgumentNullException(nameof(navigator));
@@ -113,7 +114,7 @@ namespace TalriZo.Views.Network.Firewall
 		{
 			// Built once per activation from the checkbox values at that moment; toggling a
 			// profile later does not change the displayed new rules.
-			var recommendedRules = GetRecommendedRules().Select(CreateRule).ToObservable().ToList();
+			var recommendedRules = GetRecommendedRules().Select(CreateRuleVM).ToObservable().ToList();
 			// CombineLatest emits nothing until all five sources have produced a value, so no
 			// state renders before the recommended list is collected.
 			Observable
@@ -153,7 +154,7 @@ namespace TalriZo.Views.Network.Firewall
 			// keep the apply command disabled for good.
 			FindRules()
 				.Do(LogRules)
-				.Select(t => t.Select(CreateRule).ToList())
+				.Select(t => t.Select(CreateRuleVM).ToList())
 				.SubscribeOn(_schedulers.Io())
 				.Subscribe(t =>
 				{
@@ -194,7 +195,7 @@ namespace TalriZo.Views.Network.Firewall
 		private void OnRestartAsAdmin()
 		{
 			// The argument asks the restarted elevated process to open this page again.
-			_restartRequester.RestartAsAdmin("--show-firewall");
+			_restartRequester.RestartAsAdmin(StartupConstants.ShowFirewallPage);
 		}
 
 		public SnackbarMessageQueue ApplyingRulesMessageQueue { get; } = new SnackbarMessageQueue(TimeSpan.FromSeconds(10));
@@ -319,7 +320,7 @@ namespace TalriZo.Views.Network.Firewall
 			return AppUtils.GetCurrentProcessPath();
 		}
 
-		private static FirewallRuleVM CreateRule(FirewallWASRule rule)
+		private static FirewallRuleVM CreateRuleVM(FirewallWASRule rule)
 		{
 			if (rule == null)
 			{

@@ -18,14 +18,14 @@ namespace TalriZo.Views.Network.Firewall.Jobs {
         public ApplyingRulesJob(
             string targetFileName,
             ApplicationFirewall firewall,
-            IReadOnlyCollection<FirewallWASRule> rules,
+            IReadOnlyCollection<FirewallWASRule> rulesToRemove,
             IReadOnlyCollection<FirewallWASRule> rulesToAdd,
             IProgress<ApplyingRulesJobStatus> progress) {
             if (String.IsNullOrWhiteSpace(targetFileName)) throw new ArgumentException("Value cannot be null or whitespace.", nameof(targetFileName));
 
             _targetFileName = targetFileName;
             _firewall = firewall ?? throw new ArgumentNullException(nameof(firewall));
-            _rulesToRemove = rules ?? throw new ArgumentNullException(nameof(rules));
+            _rulesToRemove = rulesToRemove ?? throw new ArgumentNullException(nameof(rulesToRemove));
             _rulesToAdd = rulesToAdd ?? throw new ArgumentNullException(nameof(rulesToAdd));
             _progress = progress ?? throw new ArgumentNullException(nameof(progress));
             // Total used as the progress denominator; with both collections empty no tick is ever
