@@ -41,7 +41,7 @@ namespace TalriZo.Views.Common
 
     public class BrandColorsImpl
     {
-        private static SolidColorBrush CreateColor(string hex)
+        private static SolidColorBrush CreateBrush(string hex)
         {
             if (string.IsNullOrWhiteSpace(hex)) throw new ArgumentException("Value cannot be null or whitespace.", nameof(hex));
 
@@ -55,22 +55,22 @@ namespace TalriZo.Views.Common
             return new SolidColorBrush((Color)ColorConverter.ConvertFromString(hex));
         }
 
-        public SolidColorBrush PrimaryBlue { get; } = CreateColor("#FF03A9F4");
+        public SolidColorBrush PrimaryBlue { get; } = CreateBrush("#FF03A9F4");
 
-        public SolidColorBrush PrimaryGray { get; } = CreateColor("#FF9E9E9E");
+        public SolidColorBrush PrimaryGray { get; } = CreateBrush("#FF9E9E9E");
 
-        public SolidColorBrush PrimaryGreen { get; } = CreateColor("#FF64DD17");
+        public SolidColorBrush PrimaryGreen { get; } = CreateBrush("#FF64DD17");
 
-        public SolidColorBrush PrimaryRed { get; } = CreateColor("#FFAB000E");
+        public SolidColorBrush PrimaryRed { get; } = CreateBrush("#FFAB000E");
 
-        public SolidColorBrush Warning { get; } = CreateColor("#FFE89700");
+        public SolidColorBrush Warning { get; } = CreateBrush("#FFE89700");
 
-        public SolidColorBrush BackgroundBlue { get; } = CreateColor("#FFe1f5fe");
+        public SolidColorBrush BackgroundBlue { get; } = CreateBrush("#FFe1f5fe");
 
-        public SolidColorBrush BackgroundGray { get; } = CreateColor("#FFFAFAFA");
+        public SolidColorBrush BackgroundGray { get; } = CreateBrush("#FFFAFAFA");
 
-        public SolidColorBrush BackgroundGreen { get; } = CreateColor("#FFE8F5E9");
+        public SolidColorBrush BackgroundGreen { get; } = CreateBrush("#FFE8F5E9");
 
-        public SolidColorBrush BackgroundRed { get; } = CreateColor("#FFFFEBEE");
+        public SolidColorBrush BackgroundRed { get; } = CreateBrush("#FFFFEBEE");
     }
 }

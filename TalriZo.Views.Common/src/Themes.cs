@@ -12,11 +12,11 @@ namespace TalriZo.Views.Common
         /// </summary>
         public static void SetDarkLightMode(bool isDark)
         {
-            PaletteHelper ph = new PaletteHelper();
-            ITheme theme = ph.GetTheme();
+            PaletteHelper paletteHelper = new PaletteHelper();
+            ITheme theme = paletteHelper.GetTheme();
             theme.SetBaseTheme(isDark ? Theme.Dark : Theme.Light);
-            theme.Body = isDark ? Color.FromRgb(255, 255, 255) : Color.FromRgb(0, 0, 0);
-            ph.SetTheme(theme);
+            theme.Body = isDark ? Colors.White : Colors.Black;
+            paletteHelper.SetTheme(theme);
         }
     }
 }

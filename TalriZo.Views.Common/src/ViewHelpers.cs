@@ -44,9 +44,9 @@ namespace TalriZo.Views.Common
             {
                 var child = VisualTreeHelper.GetChild(control, i);
                 yield return child;
-                foreach (DependencyObject desc in FindDescendants(child))
+                foreach (DependencyObject descendant in FindDescendants(child))
                 {
-                    yield return desc;
+                    yield return descendant;
                 }
             }
         }
